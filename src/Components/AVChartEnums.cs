@@ -1,0 +1,55 @@
+namespace Pelbedor.Components;
+
+/// <summary>
+/// How axis lines are drawn.
+/// </summary>
+public enum AxisLineType
+{
+    Line,
+    Tick
+}
+
+public enum AxisMarkFormat
+{
+    Numeric,
+    Percent
+}
+
+public enum AxisMarkType
+{
+    Automatic,
+    Values
+}
+
+/// <summary>
+/// Chart families. Radar is one of them alongside the Cartesian kinds.
+/// </summary>
+public enum ChartConfigurationType
+{
+    Scatter,
+    Lines,
+    Bars,
+    Radar
+}
+
+public enum ChartInterpolation
+{
+    Linear,
+    Cardinal,
+    StepEnd,
+    StepStart,
+    StepCenter
+}
+
+public enum ChartSymbolType
+{
+    Circle,
+    Square,
+    Triangle,
+    Diamond,
+    Plus,
+    /// <summary>
+    /// Image uses a picture as the marker instead of a shape.
+    /// </summary>
+    Image
+}

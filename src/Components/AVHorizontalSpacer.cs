@@ -1,0 +1,11 @@
+using Pelbedor.Core;
+
+namespace Pelbedor.Components;
+
+public class AVHorizontalSpacer : AVFrame
+{
+    public AVHorizontalSpacer(int width = 4) : base()
+    {
+        WidthRequest = width;
+    }
+}

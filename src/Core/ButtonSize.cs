@@ -1,0 +1,12 @@
+namespace Pelbedor.Core
+{
+    /// <summary>
+    /// Button size presets.
+    /// </summary>
+    public enum ButtonSize
+    {
+        Large, 
+        Medium, 
+        Small
+    }
+}
