@@ -94,7 +94,7 @@ public interface IFactory
     void PresentInterstitialAd();
     void PresentRewardedIntersitialAd(bool showAd);
     Task RequestReviewIfAppropriate(bool testMode);
-    (Uri,bool)? GetSkiaImagePath(string imagePath);
+    (Uri Path, bool IsLocalDevice)? GetSkiaImagePath(string imagePath);
     SKBitmap GetSkiaBitmap(Uri imagePath);
     void ClearCache();
     Task Purchase(string code, Action<bool> onPurchaseCompleted);

@@ -15,3 +15,13 @@ public interface IAVActivityIndicator : IAVComponent
     bool IsRunning { get; set; }
     AVColor TintColor { get; set; }
 }
+
+public class AVActivityIndicator : AVComponent, IAVActivityIndicator
+{
+    private new IAVActivityIndicator Renderer => (IAVActivityIndicator)base.Renderer!;
+
+    public bool IsRunning { get => Renderer.IsRunning; set => Renderer.IsRunning = value; }
+    public AVColor TintColor { get => Renderer.TintColor; set => Renderer.TintColor = value; }
+
+    public AVActivityIndicator(AVActivityIndicatorSize size) : base(Pelbedor.Instance.Factory.AVActivityIndicator(size)) { }
+}

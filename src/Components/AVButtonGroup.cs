@@ -68,8 +68,8 @@ public class AVButtonGroup : AVFrame
 		};
 
 		BorderThickness = 1;
-		BorderColor = AVColors.Border(BorderColor.Primary);
-		BackgroundColor = AVColors.Border(BorderColor.Primary);
+		BorderColor = AVColors.Border(Core.BorderColor.Primary);
+		BackgroundColor = AVColors.Border(Core.BorderColor.Primary);
 		CornerRadius = 8;
 
 		var count = 0;

@@ -5,6 +5,7 @@ namespace Pelbedor.Components;
 /// </summary>
 public enum AxisLineType
 {
+    None,
     Line,
     Tick
 }
@@ -17,8 +18,15 @@ public enum AxisMarkFormat
 
 public enum AxisMarkType
 {
+    /// <summary>
+    /// Default gridlines automatic calculation
+    /// </summary>
     Automatic,
-    Values
+    Values,
+    /// <summary>
+    /// Manual selection of values where the gridlines will be desplayed
+    /// </summary>
+    Manual = Values
 }
 
 /// <summary>
@@ -29,7 +37,9 @@ public enum ChartConfigurationType
     Scatter,
     Lines,
     Bars,
-    Radar
+    Radar,
+    Boxplot,
+    Curve
 }
 
 public enum ChartInterpolation
@@ -51,5 +61,7 @@ public enum ChartSymbolType
     /// <summary>
     /// Image uses a picture as the marker instead of a shape.
     /// </summary>
-    Image
+    Image,
+    Star,
+    RoundedSquare
 }

@@ -1688,6 +1688,21 @@ public partial class AVChartView<T> : AVFrame
         private List<ChartSymbol>               Symbols;
 
         /// <summary>
+        /// Every point gets the given symbol. With a Selector, each id gets its own symbol in order
+        /// of first request: the given one, then the other shapes.
+        /// </summary>
+        public ChartSymbolStyle(ChartSymbol symbol, bool showOnlyOnLast)
+        {
+            SymbolIndex    = 0;
+            SymbolMapping  = new Dictionary<object, ChartSymbol>();
+            Symbols        = [symbol, .. Enum.GetValues<ChartSymbolType>()
+                .Where(x => x != symbol.Type && x != ChartSymbolType.Image)
+                .Select(x => new ChartSymbol(x, symbol.HasStroke))];
+            ShowOnlyOnLast  = showOnlyOnLast;
+            SymbolFormatter = (id) => Selector is null ? symbol : GetMappedSymbol(id);
+        }
+
+        /// <summary>
         /// Only for line charts that use a symbol selector: every palette symbol is switched to
         /// stroked, which gives ring-style markers.
         /// </summary>
@@ -1745,5 +1760,25 @@ public partial class AVChartView<T> : AVFrame
     {
         private SKCanvasView Canvas { get; set; }
         private AVLabel      Label { get; set; }
+
+        /// <summary>
+        /// The series symbol in its colour, stroked symbols punched out with the background, then
+        /// the series text.
+        /// </summary>
+        public LegendView(ChartSymbol symbol, AVColor color, string text, AVColor background) : base(Distribution.Fill, 4)
+        {
+            Canvas = new SKCanvasView { WidthRequest = 16, HeightRequest = 16 };
+            Canvas.OnPaintSurface = (e) =>
+            {
+                var canvas = e.Surface.Canvas;
+                canvas.Clear();
+                using var paint = new SKPaint { Color = color.ToSKColor(), IsAntialias = true };
+                using var innerPaint = symbol.HasStroke ? new SKPaint { Color = background.ToSKColor(), IsAntialias = true } : null;
+                symbol.Draw(canvas, e.Info.Width / 2f, e.Info.Height / 2f, 10, paint, innerPaint);
+            };
+            Label = new AVLabel(text, TextStyle.Small);
+            Add(Canvas, Label);
+            Canvas.InvalidateSurface();
+        }
     }
 }

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace Pelbedor.Components
 {
-    public class AVDepthStack : AVComponent, IAVDepthStack
+    public class AVDepthStack : AVComponent, IAVDepthStack, IEnumerable<IAVComponent>
     {
         /// <summary>
         /// Every member goes through this cast. If there is no renderer it yields null. If the base

@@ -119,9 +119,9 @@ namespace Pelbedor.Components
             Add(TouchView);
             TouchView.Content = Frame;
 
-            TouchView.SetAppearance(ControlState.Normal, new Appearance(Frame) { BackgroundColor = AVColors.Background(BackgroundColor.Tertiary) });
-            TouchView.SetAppearance(ControlState.Pressed, new Appearance(Frame) { BackgroundColor = AVColors.Background(BackgroundColor.TertiaryPressed) });
-            TouchView.SetAppearance(ControlState.Hovered, new Appearance(Frame) { BackgroundColor = AVColors.Background(BackgroundColor.TertiaryHover) });
+            TouchView.SetAppearance(ControlState.Normal, new Appearance(Frame) { BackgroundColor = AVColors.Background(Core.BackgroundColor.Tertiary) });
+            TouchView.SetAppearance(ControlState.Pressed, new Appearance(Frame) { BackgroundColor = AVColors.Background(Core.BackgroundColor.TertiaryPressed) });
+            TouchView.SetAppearance(ControlState.Hovered, new Appearance(Frame) { BackgroundColor = AVColors.Background(Core.BackgroundColor.TertiaryHover) });
 
             // Clicks are ignored while disabled, even if the touch view still reports them.
             TouchView.OnClick = async () =>

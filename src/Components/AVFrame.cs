@@ -1,5 +1,4 @@
 using Pelbedor.Core;
-using Pelbedor.RendererHandle;
 using System;
 
 namespace Pelbedor.Components

@@ -1,7 +1,6 @@
 using Pelbedor.Core;
 using Pelbedor.Notifications;
 using Pelbedor.Utils;
-using Pelbedor.Utils.Exceptions;
 using System;
 using System.Threading.Tasks;
 

@@ -3,7 +3,7 @@ namespace Pelbedor.Components;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using Pelbedor.Core;
+using global::Pelbedor.Core;
 
 /// <summary>
 ///     Represents a component that displays a jersey with customizable activation and deactivation effects.

@@ -1,7 +1,7 @@
 namespace Pelbedor.Components;
 
 using System;
-using Pelbedor.Core;
+using global::Pelbedor.Core;
 
 /// <summary>
 ///     Represents a label component that displays text with customizable styling and alignment options.

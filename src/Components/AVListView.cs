@@ -2,7 +2,7 @@ namespace Pelbedor.Components;
 
 using System;
 using System.Collections.Generic;
-using Pelbedor.Core;
+using global::Pelbedor.Core;
 
 /// <summary>
 /// Represents a customizable list view component that allows for displaying,

@@ -1,4 +1,5 @@
 using System.Linq;
+using Pelbedor.Core;
 
 namespace Pelbedor.Components;
 

@@ -93,8 +93,8 @@ public class AVSettings : AVVerticalStack
         }
         else
         {
-            Layout.BorderThickness = 1f;
-            Layout.BorderColor = AVColors.Border(BorderColor.Secondary);
+            Layout.BorderThickness = 1;
+            Layout.BorderColor = AVColors.Border(Core.BorderColor.Secondary);
             Layout.CornerRadius = 12;
         }
     }

@@ -102,7 +102,7 @@ public class AVSmallButton : AVTouchView
         HasPressedEffect = true;
         
         // Specific appearances for disabled state
-        SetAppearance(States.Disabled, new ButtonAppearance
+        SetAppearance(ControlState.Disabled, new ButtonAppearance
         {
             BackgroundColor = Pelbedor.Instance.Theme.GrayShadeOne,
             TextColor = Pelbedor.Instance.Theme.GrayShadeTwo
@@ -169,20 +169,20 @@ public class AVSmallButton : AVTouchView
         Image.TintColor = color.GetTextColor();
         
         // Set appearance for the normal state
-        SetAppearance(States.Normal, new ButtonAppearance
+        SetAppearance(ControlState.Normal, new ButtonAppearance
         {
             BackgroundColor = color,
             TextColor = color.GetTextColor()
         });
         
         // Hover state: background with adjusted luminosity
-        SetAppearance(States.Hovered, new ButtonAppearance
+        SetAppearance(ControlState.Hovered, new ButtonAppearance
         {
             BackgroundColor = color.WithLuminosity(0.35f)
         });
         
         // Pressed state: background with adjusted luminosity
-        SetAppearance(States.Pressed, new ButtonAppearance
+        SetAppearance(ControlState.Pressed, new ButtonAppearance
         {
             BackgroundColor = color.WithLuminosity(0.30f)
         });

@@ -11,7 +11,7 @@ namespace Pelbedor.Components
     /// <remarks>AVVerticalStack automatically positions its children one after another along the vertical axis, applying
     /// configurable spacing, distribution, and style options. Child components are added using the Add method.
     /// The stack manages layout invalidation and platform-specific customization through the underlying renderer.</remarks>
-    public class AVVerticalStack : AVComponent, IAVStack
+    public class AVVerticalStack : AVComponent, IAVStack, IEnumerable<IAVComponent>
     {
         /// <summary>
         /// The cast throws if the factory's renderer is not an IAVStack. Every property below reads
@@ -121,7 +121,7 @@ namespace Pelbedor.Components
     /// Represents a horizontal stack layout component that arranges its child components side by
     /// side. Its orientation is fixed to horizontal by the factory call in the constructor.
     /// </summary>
-    public class AVHorizontalStack : AVComponent, IAVStack
+    public class AVHorizontalStack : AVComponent, IAVStack, IEnumerable<IAVComponent>
     {
         private IAVStack Renderer => (IAVStack)base.Renderer;
 

@@ -467,7 +467,7 @@ public class AVTreeView : AVFrame
 
         // Desenha o nó atual
 
-        if (branch is EndBranch end)
+        if (branch is EndBranch)
         {
             DrawEnd(canvas, branch);
         }

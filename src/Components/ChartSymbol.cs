@@ -7,25 +7,14 @@ public enum BaseChartSymbol
     Circle, Square, Star, Triangle
 }
 
-public record ChartSymbol
+public partial record ChartSymbol
 {
-    public bool HasStroke { get; set; } = false;
-
+    /// <summary>
+    /// Builds the marker of the base shape; the symbol records of ChartSymbols.cs start here.
+    /// </summary>
     public ChartSymbol(BaseChartSymbol symbol, bool hasStroke = false)
     {
+        Type = Enum.Parse<ChartSymbolType>(symbol.ToString());
         HasStroke = hasStroke;
-    }
-
-    public ChartSymbol(ChartSymbolType symbol, bool hasStroke = false)
-    {
-        HasStroke = hasStroke;
-    }
-
-    /// <summary>
-    /// The base symbol draws nothing. Only the derived symbol records render a shape.
-    /// </summary>
-    public virtual void Draw(SKCanvas canvas, float x, float y, float size, SKPaint paint, SKPaint? background)
-    {
-        
     }
 }

@@ -2,11 +2,6 @@ using SkiaSharp;
 
 namespace Pelbedor.Components;
 
-public enum ChartSymbolType
-{
-    Circle, Square, Star, Triangle, RoundedSquare, Image
-}
-
 /// <summary>
 /// Representa el circulo
 /// </summary>

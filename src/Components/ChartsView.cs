@@ -7,7 +7,7 @@ namespace Pelbedor.Components
     /// A chart marker drawn from a shape type or, for the Image type, from an image path; HasStroke
     /// is stored but Draw never reads it.
     /// </summary>
-    public class ChartSymbol
+    public partial record ChartSymbol
     {
         public bool HasStroke { get; set; }
 
@@ -15,7 +15,7 @@ namespace Pelbedor.Components
 
         public ChartSymbolType Type { get; set; }
 
-        public ChartSymbol(ChartSymbolType type, bool hasStroke)
+        public ChartSymbol(ChartSymbolType type, bool hasStroke = false)
         {
             Type = type;
             HasStroke = hasStroke;
@@ -36,7 +36,7 @@ namespace Pelbedor.Components
         /// multiplied by the device density. A non-null innerPaint draws a smaller copy on top. For
         /// example, size 10 at density 2 gives a 20 px marker and a 10 px inner mark.
         /// </summary>
-        public void Draw(SKCanvas canvas, float x, float y, float size, SKPaint paint, SKPaint? innerPaint)
+        public virtual void Draw(SKCanvas canvas, float x, float y, float size, SKPaint paint, SKPaint? innerPaint)
         {
             var density = Pelbedor.Instance.DensityPixel;
             if (Type == ChartSymbolType.Circle)
@@ -176,6 +176,14 @@ namespace Pelbedor.Components
                     canvas.DrawPath(path, innerPaint);
                 }
             }
+            else if (Type == ChartSymbolType.Star)
+            {
+                ChartStarSymbol.Instance.Draw(canvas, x, y, size * density, paint, innerPaint);
+            }
+            else if (Type == ChartSymbolType.RoundedSquare)
+            {
+                RoundedSquare.Instance.Draw(canvas, x, y, size * density, paint, innerPaint);
+            }
             else if (Type == ChartSymbolType.Image)
             {
                 // An image marker without a path draws nothing.
@@ -280,30 +288,50 @@ namespace Pelbedor.Components
     }
 
     /// <summary>
-    /// Holds the minimum and maximum of an axis range; the values cannot be changed after
-    /// construction.
+    /// When set, replaces the range taken from the data. Min equal to Max is widened by 1 when drawn.
     /// </summary>
     public class ChartScale
     {
+        public ChartScale() { }
+
         public ChartScale(float min, float max)
         {
             Min = min;
             Max = max;
         }
 
-        public float Min { get; }
-        public float Max { get; }
+        public float Min { get; set; }
+        public float Max { get; set; }
     }
 
+    /// <summary>
+    /// Represents an axis mark definition
+    /// </summary>
     public class AxisMark
     {
+        /// <summary>
+        /// The gridline calculation type
+        /// </summary>
         public AxisMarkType Type {  get; set; }
         public IFormatter? Format {  get; set; }
+        /// <summary>
+        /// The gridline count of marks of type Values; automatic marks compute theirs from the data
+        /// range.
+        /// </summary>
         public int Count {  get; set; }
+        /// <summary>
+        /// Custom gridlines values
+        /// </summary>
         public double[]? Values {  get; set; }
 
+        /// <summary>
+        /// Determines if the annotation labels will be displayed or not
+        /// </summary>
         public bool ShowValueLabel {  get; set; }
 
+        /// <summary>
+        /// Represents how the gridlines will be draw
+        /// </summary>
         public AxisLine Line { get; set; } 
 
         /// <summary>
@@ -347,6 +375,9 @@ namespace Pelbedor.Components
     {
         public AxisLineType Type { get; set; }
 
+        /// <summary>
+        /// Multiplied by screen density when drawn, so 1 means one density-independent unit.
+        /// </summary>
         public float LineWidth { get; set; }
 
         public AxisLine(AxisLineType type = AxisLineType.Line, float lineWidth = 0.5f)

@@ -465,6 +465,14 @@ namespace Pelbedor.Core
         {
             return "#" + Red.ToString("X2") + Green.ToString("X2") + Blue.ToString("X2");
         }
+
+        /// <summary>
+        /// The Skia colour for drawing; channels outside 0 to 255 are clamped.
+        /// </summary>
+        public SkiaSharp.SKColor ToSKColor()
+        {
+            return new SkiaSharp.SKColor((byte)Math.Clamp(Red, 0, 255), (byte)Math.Clamp(Green, 0, 255), (byte)Math.Clamp(Blue, 0, 255), (byte)Math.Clamp(Alpha, 0, 255));
+        }
         /// <summary>
         /// Only the four channels are compared, not the derived HSL or HSV values. Two colours with
         /// equal RGBA are equal even if a hue setter was used on one.

@@ -192,6 +192,24 @@ namespace Pelbedor.Notifications
             public Func<int, AVListViewPressArgs, Task> LongPress { get; set; }
             public Dictionary<States, Appearance> AppearanceForState { get; set; }
 
+            /// <summary>
+            /// A tap passes the cell's Id, the item's PlayerId once applied, to press.
+            /// </summary>
+            public Cell(Func<string, Task> press)
+            {
+                Image = new AVImage(32);
+                Title = new AVLabel(TextStyle.Bold);
+                Description = new AVLabel(TextStyle.Small) { TextColor = Pelbedor.Instance.Theme.LightTextColor };
+                var texts = new AVVerticalStack(Distribution.Center, 0);
+                texts.Add(Title, Description);
+                var row = new AVHorizontalStack(Distribution.Fill, 8);
+                row.Add(Image, texts);
+                Content = new AVVerticalStack(Distribution.Fill, 0) { Padding = 8 };
+                Content.Add(row);
+                Add(Content);
+                Press = (index, args) => press(Id);
+            }
+
             public void Apply(IAVListViewItem viewModel)
             {
                 Id = viewModel.Id;

@@ -66,8 +66,8 @@ namespace Pelbedor.Notifications
             
 
             // Only an empty string falls back to the default image; a null image is kept.
-            if (Image == "")
-                Image = Pelbedor.Instance.DefaultImage;
+            if (this.Image == "")
+                this.Image = Pelbedor.Instance.DefaultImage;
 
             CloseWhenBackgroundIsClicked = false;
 

@@ -61,7 +61,7 @@ namespace Pelbedor.Notifications
             var frame = new AVFrame
             {
                 CornerRadius = 16,
-                BackgroundColor = AVColors.Background(BackgroundColor.Primary),
+                BackgroundColor = AVColors.Background(Core.BackgroundColor.Primary),
                 WidthRequest = WidthRequest,
                 Padding = padding
             };
@@ -127,7 +127,7 @@ namespace Pelbedor.Notifications
             var frame = new AVFrame
             {
                 CornerRadius = 30,
-                BackgroundColor = AVColors.Background(BackgroundColor.Primary),
+                BackgroundColor = AVColors.Background(Core.BackgroundColor.Primary),
                 WidthRequest = WidthRequest,
                 Padding = 16
             };

@@ -29,7 +29,7 @@ namespace Pelbedor.Notifications
             {
                 BorderThickness = 1,
                 CornerRadius = (CornerRadius)12,
-                BackgroundColor = AVColors.Background(BackgroundColor.PrimaryAlt),
+                BackgroundColor = AVColors.Background(Core.BackgroundColor.PrimaryAlt),
                 BorderColor = AVColors.Border(BorderColor.SecondaryAlt),
                 Padding = new Thickness(16, 12)
             };

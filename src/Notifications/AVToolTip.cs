@@ -20,10 +20,10 @@ public class AVToolTip : AVPopover
         PreferredXPosition = Position.Leading;
         PreferredYPosition = Position.Trailing;
 
-        Frame.BackgroundColor = AVColors.Background(BackgroundColor.PrimarySolid);
+        Frame.BackgroundColor = AVColors.Background(Core.BackgroundColor.PrimarySolid);
         Frame.CornerRadius = 8;
         Frame.BorderThickness = 1;
-        Frame.BorderColor = AVColors.Background(BackgroundColor.Overlay);
+        Frame.BorderColor = AVColors.Background(Core.BackgroundColor.Overlay);
 
         var label = new AVLabel(TextStyle.Small)
         {
@@ -47,10 +47,10 @@ public class AVToolTip : AVPopover
         PreferredXPosition = Position.Leading;
         PreferredYPosition = Position.Trailing;
 
-        Frame.BackgroundColor = AVColors.Background(BackgroundColor.PrimarySolid);
+        Frame.BackgroundColor = AVColors.Background(Core.BackgroundColor.PrimarySolid);
         Frame.CornerRadius = 8;
         Frame.BorderThickness = 1;
-        Frame.BorderColor = AVColors.Background(BackgroundColor.Overlay);
+        Frame.BorderColor = AVColors.Background(Core.BackgroundColor.Overlay);
 
         var titleLabel = new AVLabel(TextStyle.Small)
         {

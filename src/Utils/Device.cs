@@ -17,7 +17,7 @@ namespace Pelbedor.Utils
         /// <summary>
         /// Also passes the component the call comes from on to the factory.
         /// </summary>
-        public static void BeginInvokeOnMainThread(Action action, Pelbedor.Components.AVComponent source)
+        public static void BeginInvokeOnMainThread(Action action, global::Pelbedor.Components.AVComponent source)
         {
             Pelbedor.Instance.Factory.BeginInvokeOnMainThread(action,source);
         }

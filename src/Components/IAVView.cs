@@ -1,0 +1,6 @@
+namespace Pelbedor.Components
+{
+    public interface IAVView : IAVComponent, IAVSizeable
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Pelbedor.Components
+{
+    /// <summary>
+    /// Marks a renderer interface that only the iOS platform implements.
+    /// </summary>
+    public interface IPlatformiOS
+    {
+    }
+}

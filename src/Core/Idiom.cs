@@ -1,0 +1,11 @@
+namespace Pelbedor.Core
+{
+    /// <summary>
+    /// Kind of device the app runs on.
+    /// </summary>
+    public enum Idiom
+    {
+        Phone,
+        Tablet
+    }
+}

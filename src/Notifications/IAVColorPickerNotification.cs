@@ -1,0 +1,7 @@
+namespace Pelbedor.Notifications
+{
+    public interface IAVColorPickerNotification
+    {
+        Task Present();
+    }
+}

@@ -1,0 +1,9 @@
+namespace Pelbedor.Notifications
+{
+    /// <summary>
+    /// Marks the popups from which a dropdown picks a row.
+    /// </summary>
+    public interface IAVDropDownSelector
+    {
+    }
+}
