@@ -61,6 +61,7 @@ namespace Pelbedor.Components
         }
         public static bool operator ==(States lhs, States rhs)
         {
+            if (lhs is null || rhs is null) return lhs is null && rhs is null;
             // Order-insensitive; matching counts suffice because Add keeps entries unique.
             if (lhs.Count == rhs.Count)
             {
