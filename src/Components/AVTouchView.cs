@@ -19,13 +19,22 @@ public class AVTouchView : AVComponent, IAVTouchView
     public bool IsActive { get => Renderer.IsActive; set => Renderer.IsActive = value; }
     public Action<States, States> StateChanged { get => Renderer.StateChanged; set => Renderer.StateChanged = value; }
 
+    /// <summary>
+    /// False takes the Pressed appearance away and keeps it; true puts the kept one back.
+    /// </summary>
     public bool HasPressedEffect
     {
         set
         {
             if (!value)
             {
+                RemovedPressedEffect = AppearanceForState.GetValueOrDefault(ControlState.Pressed) ?? RemovedPressedEffect;
                 SetAppearance(ControlState.Pressed, null);
+            }
+            else if (RemovedPressedEffect != null)
+            {
+                SetAppearance(ControlState.Pressed, RemovedPressedEffect);
+                RemovedPressedEffect = null;
             }
         }
     }
@@ -36,10 +45,19 @@ public class AVTouchView : AVComponent, IAVTouchView
         {
             if (!value)
             {
+                RemovedHoverEffect = AppearanceForState.GetValueOrDefault(ControlState.Hovered) ?? RemovedHoverEffect;
                 SetAppearance(ControlState.Hovered, null);
+            }
+            else if (RemovedHoverEffect != null)
+            {
+                SetAppearance(ControlState.Hovered, RemovedHoverEffect);
+                RemovedHoverEffect = null;
             }
         }
     }
+
+    private Appearance? RemovedPressedEffect;
+    private Appearance? RemovedHoverEffect;
 
     public bool IsRightClickEnabled { get => Renderer.IsRightClickEnabled; set => Renderer.IsRightClickEnabled = value; }
     public bool IsClickEnabled { get => Renderer.IsClickEnabled; set => Renderer.IsClickEnabled = value; }
