@@ -20,7 +20,6 @@ namespace Pelbedor.Components
             }
             get => _OnButtonLongClick;
         }
-        public bool HasPressedEffect { get; set; }
         
         public AVLabel? Label { get; set; } = null;
         

@@ -19,7 +19,6 @@ namespace Pelbedor.Components
             get => _OnButtonLongClick;
         }
         ButtonStyle Style { get; set; }
-        public bool HasPressedEffect { get; set; }
         
         public AVLabel Label { get; set; }
         

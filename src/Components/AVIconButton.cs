@@ -29,6 +29,7 @@ public class AVIconButton : AVTouchView
 		set
 		{
 			_Description = value;
+			Tooltip?.Deattach();
 			if (value == null)
 			{
 				Tooltip = null;
