@@ -57,7 +57,7 @@ public class StubFactory(float density = 1) : IFactory
     public IAVStack AVStack(Orientation orientation) => StubRenderer.Make<IAVStack, StubContainer>(r => r.Orientation = orientation);
     public IAVDepthStack AVDepthStack() => StubRenderer.Make<IAVDepthStack, StubContainer>();
     public IAVScrollView AVScrollView(Orientation orientation) => StubRenderer.Make<IAVScrollView, StubScrollView>(r => r.Orientation = orientation);
-    public IAVImagePicker AVImagePicker() => Make<IAVImagePicker>();
+    public IAVImagePicker AVImagePicker() => StubRenderer.Make<IAVImagePicker, StubImagePicker>();
     public IAVFilePicker AVFilePicker() => Make<IAVFilePicker>();
     public IAVFrame AVFrame() => StubRenderer.Make<IAVFrame, StubFrame>();
     public IAVMap AVMap(double latitude, double longitude) => Make<IAVMap>(r =>
@@ -92,7 +92,7 @@ public class StubFactory(float density = 1) : IFactory
         r.Set("Style", style);
     });
     public IAVJersey AVJersey() => StubRenderer.Make<IAVJersey, StubTouchView>();
-    public IAVColorPicker AVColorPicker() => Make<IAVColorPicker>();
+    public IAVColorPicker AVColorPicker() => StubRenderer.Make<IAVColorPicker, StubColorPicker>();
     public IAVImageGenerator AVImageGenerator(string letter, AVColor insideColor, AVColor insideStrokeColor, AVColor outsideStrokeColor, int height = 62) =>
         Make<IAVImageGenerator>(r =>
         {

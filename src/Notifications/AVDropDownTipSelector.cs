@@ -170,10 +170,16 @@ namespace Pelbedor.Notifications
             Frame.WidthRequest = popoverWidth;
             ListView.SetSource(Items);
             ListView.RowHeight = 38;
-            ListView.Template = () => new ViewCell(RightSide, async (index, data) =>
+            ListView.Template = () =>
             {
-                await OnClick(index);
-            });
+                ViewCell? cell = null;
+                // The row index counts in the filtered source; the cell's Id is the item's index
+                // in the full list, which OnClick expects.
+                return cell = new ViewCell(RightSide, async (index, data) =>
+                {
+                    await OnClick(int.Parse(cell!.Id));
+                });
+            };
             ListViewFrame.Content = ListView;
             SearchBarFrame = new AVFrame { HeightRequest = 48 };
             SearchBar = new AVTextField("");

@@ -92,6 +92,8 @@ namespace Pelbedor.Notifications
         public AVVerticalStack ContentStack { get; set; }
         AVHorizontalStack ButtonStack { get; set; }
         AVButton DimissButton { get; set; }
+        AVButton ClearButton { get; set; }
+        List<FilterSectionViewModel> ViewModels { get; set; } = [];
         AVLabel Title { get; set; }
 
         public AVFilter()
@@ -110,6 +112,17 @@ namespace Pelbedor.Notifications
             DimissButton = new AVButton(ButtonStyle.Primary, Pelbedor.Instance.DefaultApplyText, null, async () =>
             {
                 if (OnApply != null) await OnApply();
+                await Dismiss();
+            });
+            // Clear runs OnClear, then each section view model's OnClear in the order added, and
+            // dismisses, as Apply does.
+            ClearButton = new AVButton(ButtonStyle.Secondary, Pelbedor.Instance.DefaultClearText, null, async () =>
+            {
+                if (OnClear != null) await OnClear();
+                foreach (var viewModel in ViewModels.ToList())
+                {
+                    if (viewModel.OnClear != null) await viewModel.OnClear();
+                }
                 await Dismiss();
             });
             ContentStack = new AVVerticalStack();
@@ -150,12 +163,21 @@ namespace Pelbedor.Notifications
 
             stack.Add(ButtonStack);
 
+            ButtonStack.Add(ClearButton);
             ButtonStack.Add(DimissButton);
 
             frame.Content = container;
             Content = frame;
             PresentationMode = PresentationMode.BottomSheet;
             VerticalAlignment = PopupAlignment.Trailing;
+        }
+
+        /// <summary>
+        /// Keeps each section view model once, for Clear.
+        /// </summary>
+        void Track(FilterSectionViewModel viewModel)
+        {
+            if (!ViewModels.Contains(viewModel)) ViewModels.Add(viewModel);
         }
 
         public void RemoveButtonBar()
@@ -165,6 +187,7 @@ namespace Pelbedor.Notifications
 
         public void AddItem(FilterSectionViewModel viewModel)
         {
+            Track(viewModel);
             if (viewModel.Type == FilterType.Chip)
             {
                 AddChipRow(viewModel);
@@ -201,6 +224,7 @@ namespace Pelbedor.Notifications
 
         public void AddDropDown(FilterSectionViewModel viewModel)
         {
+            Track(viewModel);
             string name = viewModel.Title;
             List<string> values = viewModel.Values;
             Func<object, Task> onValueChanged = viewModel.OnValueChanged;
@@ -390,6 +414,7 @@ namespace Pelbedor.Notifications
         }
         public void AddChipRow(FilterSectionViewModel viewModel)
         {
+            Track(viewModel);
             var title = viewModel.Title;
             var text = viewModel.Values;
             var selected = viewModel.SelectedValue;

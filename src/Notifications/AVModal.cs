@@ -55,6 +55,7 @@ namespace Pelbedor.Notifications
         /// </summary>
         /// <param name="contentView">The component that will appear inside the modal.</param>
         /// <param name="backgroundColor">The background color of the modal.</param>
+        /// <param name="maxHeight">The most the content may grow before it scrolls; three quarters of the screen height when null.</param>
         /// <param name="padding">The padding around the content.</param>
         public AVModal(AVComponent contentView, AVColor? backgroundColor = null, double? maxHeight = null, int padding = 16) : this()
         {
@@ -79,9 +80,9 @@ namespace Pelbedor.Notifications
             this.Content = frame;
 
             this.VerticalAlignment = PopupAlignment.Center;
-            // Caps the scroll height at three quarters of the screen height, for example 800
-            // becomes 600, so tall content scrolls.
-            scroll.MaxSize = Convert.ToInt32(Pelbedor.Instance.Heigth * 0.75f);
+            // Caps the scroll height at maxHeight, or else at three quarters of the screen height,
+            // for example 800 becomes 600, so tall content scrolls.
+            scroll.MaxSize = Convert.ToInt32(maxHeight ?? Pelbedor.Instance.Heigth * 0.75f);
         }
 
         /// <summary>

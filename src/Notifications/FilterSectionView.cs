@@ -23,6 +23,54 @@ namespace Pelbedor.Notifications
         bool Cleared { get; set; }
 
         /// <summary>
+        /// Builds the title, then the chips, dropdown or search bar of the view model's type, each
+        /// reporting through the view model's OnValueChanged.
+        /// </summary>
+        public FilterSectionView(FilterSectionViewModel viewModel) : base(Distribution.Fill, 8)
+        {
+            ViewModel = viewModel;
+            OnValueChanged = viewModel.OnValueChanged;
+            badges = new List<AVChip>();
+            TitleLabel = new AVLabel(TextStyle.Small) { Text = viewModel.Title, TextColor = Pelbedor.Instance.Theme.LightTextColor };
+            Content = new AVHorizontalStack { Spacing = 8 };
+            Add(TitleLabel, Content);
+
+            if (viewModel.Type == FilterType.Chip)
+            {
+                for (int i = 0; i < viewModel.Values.Count; i++)
+                {
+                    int index = i;
+                    var chip = new AVChip(viewModel.Values[i]);
+                    chip.OnClick = () => ChipPressed(index);
+                    badges.Add(chip);
+                    Content.Add(chip);
+                }
+                // Negative indices are skipped, as in AVFilter.
+                foreach (int selected in viewModel.SelectedValue)
+                {
+                    if (selected >= 0) badges[selected].SetActive(true);
+                }
+            }
+            else if (viewModel.Type == FilterType.DropDown)
+            {
+                dropDown = new AVDropDown();
+                dropDown.SetItemSource(viewModel.Values, null, viewModel.Images);
+                dropDown.SetSelectedIndex(viewModel.SelectedValue.FirstOrDefault());
+                dropDown.OnItemSelected = DropDownValueChanged;
+                Content.Add(dropDown);
+                Content.SetFill(dropDown);
+            }
+            else if (viewModel.Type == FilterType.Text)
+            {
+                var searchBar = new AVTextField("");
+                searchBar.HideTitleLabel();
+                searchBar.OnTextChanged = () => SearchTextChanged(searchBar);
+                Content.Add(searchBar);
+                Content.SetFill(searchBar);
+            }
+        }
+
+        /// <summary>
         /// Detaches every callback so later chip, search or dropdown events do nothing; all
         /// handlers below check OnValueChanged first.
         /// </summary>
