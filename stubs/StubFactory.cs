@@ -31,7 +31,7 @@ public class StubFactory(float density = 1) : IFactory
     public IAdView AdView() => Make<IAdView>();
     public IAdView InlineAdView() => Make<IAdView>();
     public IAVEditor AVEditor() => StubRenderer.Make<IAVEditor, StubEntry>();
-    public IAVSlider AVSlider() => Make<IAVSlider>();
+    public IAVSlider AVSlider() => StubRenderer.Make<IAVSlider, StubSlider>();
     public IAVListView AVListView(Orientation orientation) => StubRenderer.Make<IAVListView, StubListView>(r => r.Orientation = orientation);
     public IAVAudioPlayer AVAudioPlayer() => Make<IAVAudioPlayer>();
     public IAVView AVView() => Make<IAVView>();
@@ -49,18 +49,18 @@ public class StubFactory(float density = 1) : IFactory
             r.Set("Distribution", distribution);
             r.Set("Position", position);
         });
-    public IAVSwitch AVSwitch() => Make<IAVSwitch>();
+    public IAVSwitch AVSwitch() => StubRenderer.Make<IAVSwitch, StubSwitch>();
     public ISKCanvasView SKCanvasView() => StubRenderer.Make<ISKCanvasView, StubCanvasView>();
-    public IAVDatePicker AVDatePicker() => Make<IAVDatePicker>();
+    public IAVDatePicker AVDatePicker() => StubRenderer.Make<IAVDatePicker, StubDatePicker>();
     public IAVConstraintLayout AVConstraintLayout() => StubRenderer.Make<IAVConstraintLayout, StubContainer>();
     public IAVProgressBar AVProgressBar() => Make<IAVProgressBar>();
     public IAVStack AVStack(Orientation orientation) => StubRenderer.Make<IAVStack, StubContainer>(r => r.Orientation = orientation);
     public IAVDepthStack AVDepthStack() => StubRenderer.Make<IAVDepthStack, StubContainer>();
     public IAVScrollView AVScrollView(Orientation orientation) => StubRenderer.Make<IAVScrollView, StubScrollView>(r => r.Orientation = orientation);
     public IAVImagePicker AVImagePicker() => Make<IAVImagePicker>();
-    public IAVFilePicker AVFilePicker() => Make<IAVFilePicker>();
+    public IAVFilePicker AVFilePicker() => StubRenderer.Make<IAVFilePicker, StubFilePicker>();
     public IAVFrame AVFrame() => StubRenderer.Make<IAVFrame, StubFrame>();
-    public IAVMap AVMap(double latitude, double longitude) => Make<IAVMap>(r =>
+    public IAVMap AVMap(double latitude, double longitude) => StubRenderer.Make<IAVMap, StubMap>(r =>
     {
         r.Set("Latitude", latitude);
         r.Set("Longitude", longitude);
@@ -84,15 +84,15 @@ public class StubFactory(float density = 1) : IFactory
         r.Set("Items", list);
         r.Set("HeaderText", headerText);
     });
-    public IAVSegmentedControl AVSegmentedControl(params string[] items) => Make<IAVSegmentedControl>(r => r.Set("Titles", items));
-    public IAVSegmentedControl AVSegmentedControl(int selectedIndex, SegmentedControlStyle style, params string[] segments) => Make<IAVSegmentedControl>(r =>
+    public IAVSegmentedControl AVSegmentedControl(params string[] items) => StubRenderer.Make<IAVSegmentedControl, StubSegmentedControl>(r => r.Set("Titles", items));
+    public IAVSegmentedControl AVSegmentedControl(int selectedIndex, SegmentedControlStyle style, params string[] segments) => StubRenderer.Make<IAVSegmentedControl, StubSegmentedControl>(r =>
     {
         r.Set("Titles", segments);
         r.Set("SelectedIndex", selectedIndex);
         r.Set("Style", style);
     });
     public IAVJersey AVJersey() => StubRenderer.Make<IAVJersey, StubTouchView>();
-    public IAVColorPicker AVColorPicker() => Make<IAVColorPicker>();
+    public IAVColorPicker AVColorPicker() => StubRenderer.Make<IAVColorPicker, StubColorPicker>();
     public IAVImageGenerator AVImageGenerator(string letter, AVColor insideColor, AVColor insideStrokeColor, AVColor outsideStrokeColor, int height = 62) =>
         Make<IAVImageGenerator>(r =>
         {

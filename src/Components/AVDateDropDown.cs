@@ -141,17 +141,13 @@ namespace Pelbedor.Components
             {
                 BackgroundColor = Instance.Theme.ChipBackgroundColor.WithLuminosity(0.3f),
             });
-            // A new picker is created on every tap, with the current date copied in, so the
-            // settings from MaximumDate and SetDates are not carried over to it.
+            // Every tap shows the same picker, so the date and the bounds from MaximumDate and
+            // SetDates are kept.
             TouchView.OnClick = async () =>
             {
-                var date = this.Date;
-                this.Picker = new();
-                Picker.Date = date;
                 Picker.OnClose = async () =>
                 {
-                    // Date now reads the new picker, so the handler and label receive the chosen
-                    // value.
+                    // Date reads the picker, so the handler and label receive the chosen value.
                     if (OnItemSelected is not null) await OnItemSelected(this.Date);
                     if (ItemLabel is not null) ItemLabel.Text = Date.ToString("yyyy MMMM d");
                 };

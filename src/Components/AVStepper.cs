@@ -132,12 +132,12 @@ namespace Pelbedor.Components
                 }
             };
             // The minus button moves backward through the list, or forward when IsDescending is
-            // set. With cycling off it stops at the first item.
+            // set. With cycling off it stops at the end it moves towards.
             LeftStepper.OnClick = async () =>
             {
                 // Compares by value, so when the list holds duplicate strings this matches the
                 // first duplicate.
-                if (!IsCycleEnabled && SelectedItem == ItemsSource.First())
+                if (!IsCycleEnabled && SelectedItem == (IsDescending ? ItemsSource.Last() : ItemsSource.First()))
                     return;
 
                 if (IsDescending)
@@ -163,11 +163,11 @@ namespace Pelbedor.Components
                     await OnItemSelectedAction(_SelectedIndex);
                 }
             };
-            // The plus button mirrors the minus button. It stops at the last item when cycling is
-            // off.
+            // The plus button mirrors the minus button. With cycling off it stops at the last item,
+            // or at the first when IsDescending is set.
             RightStepper.OnClick = async () =>
             {
-                if (!IsCycleEnabled && SelectedItem == ItemsSource.Last())
+                if (!IsCycleEnabled && SelectedItem == (IsDescending ? ItemsSource.First() : ItemsSource.Last()))
                     return;
 
                 if (IsDescending)

@@ -40,6 +40,7 @@ namespace Pelbedor.Components
             };
 
             Entry = new AVEntry { FontSize = 13 };
+            Entry.OnFocused += Entry_OnFocused;
             Entry.OnUnfocused += Entry_OnUnfocused;
             Constructor(title);
         }
@@ -61,6 +62,11 @@ namespace Pelbedor.Components
 
             Entry.EditingChanged += Entry_EditingChanged;
             Entry.BackgroundColor = Pelbedor.Instance.Theme.ChipBackgroundColor;
+        }
+
+        void Entry_OnFocused(object sender, EventArgs e)
+        {
+            OnFocused?.Invoke();
         }
 
         void Entry_OnUnfocused(object sender, EventArgs e)
