@@ -210,6 +210,10 @@ namespace Pelbedor.Components
         /// </summary>
         protected void OniOS<NativeType>(Action<NativeType> action) where NativeType : class, IPlatformiOS
         {
+            if (Instance.Platform is Platform.iOS && Native<NativeType>() is NativeType native)
+            {
+                action(native);
+            }
         }
 
         /// <summary>
@@ -217,9 +221,9 @@ namespace Pelbedor.Components
         /// </summary>
         protected void OnAndroid<NativeType>(Action<NativeType> action) where NativeType : class, IPlatformAndroid
         {
-            // Does nothing on any platform as written; the action is never invoked.
-            if (Instance.Platform is Platform.Android)
+            if (Instance.Platform is Platform.Android && Native<NativeType>() is NativeType native)
             {
+                action(native);
             }
         }
     }
