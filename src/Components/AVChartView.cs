@@ -201,8 +201,8 @@ public partial class AVChartView<T> : AVFrame
                         }
                     }
 
-                    // Bars uses the rectangular layout but gets no line or symbol pass below.
-                    // Boxplot and Curve match neither branch, so they produce only the cleared
+                    // Bars uses the rectangular layout with a bar pass instead of lines and
+                    // symbols. Boxplot and Curve match neither branch, so they produce only the cleared
                     // background.
                     if (Configuration.Type == ChartConfigurationType.Scatter ||
                         Configuration.Type == ChartConfigurationType.Lines || 
@@ -555,10 +555,14 @@ public partial class AVChartView<T> : AVFrame
             {
                 yMin = Math.Min(min, -1f *yMax);
                 yMax = Math.Max(min * -1, yMax);
-                // ToList always returns a list here, so the fallback after ?? never applies.
-                var axis = ChartYAxis.ToList() ?? new List<AxisMark>();
-                axis.Add(new AxisMark([0], line: new AxisLine(AxisLineType.Line, 1)));
-                ChartYAxis = axis.ToArray();
+                // The zero line is added once; later paints find it in ChartYAxis.
+                if (!ChartYAxis.Any(a => a.Values is [0]))
+                {
+                    // ToList always returns a list here, so the fallback after ?? never applies.
+                    var axis = ChartYAxis.ToList() ?? new List<AxisMark>();
+                    axis.Add(new AxisMark([0], line: new AxisLine(AxisLineType.Line, 1)));
+                    ChartYAxis = axis.ToArray();
+                }
             }
         }
         else
@@ -620,11 +624,10 @@ public partial class AVChartView<T> : AVFrame
             var yValue = YSelector(item);
 
             // A single item is placed in the middle of the X range instead of at its own X. With
-            // xMin 3 and xMax 4, the position is 0.5, which uses the width of the range rather
-            // than its midpoint.
+            // xMin 3 and xMax 4, the position is 3.5.
             if (Data.Count == 1)
             {
-                xValue = (xMax - xMin) * 0.5f;
+                xValue = xMin + (xMax - xMin) * 0.5f;
             }
 
             Func<T, object>? selector = null;  
@@ -688,6 +691,11 @@ public partial class AVChartView<T> : AVFrame
         if (Configuration.Type == ChartConfigurationType.Lines)
         {
             DrawInterpolation(canvas, pointsData);
+        }
+
+        if (Configuration.Type == ChartConfigurationType.Bars)
+        {
+            DrawBars(canvas, pointsData, paddedBounds, yMin, yMax);
         }
 
         if (Configuration.Type == ChartConfigurationType.Scatter || Configuration.Type == ChartConfigurationType.Lines)
@@ -797,7 +805,7 @@ public partial class AVChartView<T> : AVFrame
 
             if (Data.Count == 1)
             {
-                xValue = (xMax - xMin) * 0.5f;
+                xValue = xMin + (xMax - xMin) * 0.5f;
             }
             
             var color = SKColors.Black;
@@ -862,6 +870,27 @@ public partial class AVChartView<T> : AVFrame
         }
     }
 
+    /// <summary>
+    /// One bar per point, from zero (or the nearer end of the Y range when zero lies outside it) to
+    /// the point. The series of one X stand side by side, each SymbolSize wide.
+    /// </summary>
+    private void DrawBars(SKCanvas canvas, Dictionary<object, List<(float, float, SKColor)>> pointsData, SKRect paddedBounds, float yMin, float yMax)
+    {
+        var width = SymbolSize * Density;
+        var zero  = paddedBounds.Bottom - ((Math.Min(Math.Max(0f, yMin), yMax) - yMin) / (yMax - yMin) * paddedBounds.Height);
+        var index = 0;
+        using var paint = new SKPaint { Style = SKPaintStyle.Fill, IsAntialias = true };
+        foreach (var points in pointsData.Values)
+        {
+            var offset = (index++ - (pointsData.Count - 1) / 2f) * width;
+            foreach (var (x, y, color) in points)
+            {
+                paint.Color = color;
+                canvas.DrawRect(new SKRect(x + offset - width / 2, Math.Min(y, zero), x + offset + width / 2, Math.Max(y, zero)), paint);
+            }
+        }
+    }
+
     private void DrawInterpolation(SKCanvas canvas, Dictionary<object, List<(float, float, SKColor)>> pointsData)
     {
         foreach (var points in pointsData.Values)
@@ -876,7 +905,7 @@ public partial class AVChartView<T> : AVFrame
             var paint = new SKPaint
             {
                 Style       = SKPaintStyle.Stroke,
-                StrokeWidth = Density * 2,
+                StrokeWidth = Density * Configuration.Stroke,
                 IsAntialias = true
             };
 
@@ -1300,7 +1329,7 @@ public partial class AVChartView<T> : AVFrame
 
                 if (Data.Count == 1)
                 {
-                    xValue = (xMax - xMin) * 0.5f;
+                    xValue = xMin + (xMax - xMin) * 0.5f;
                 }
 
                 var x = paddedBounds.Left + ((xValue - xMin) / (xMax - xMin) * paddedBounds.Width);
