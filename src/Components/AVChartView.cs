@@ -202,8 +202,8 @@ public partial class AVChartView<T> : AVFrame
                     }
 
                     // Bars uses the rectangular layout with a bar pass instead of lines and
-                    // symbols. Boxplot and Curve match neither branch, so they produce only the cleared
-                    // background.
+                    // symbols. Boxplot and Curve match neither branch, so they produce only the
+                    // cleared background.
                     if (Configuration.Type == ChartConfigurationType.Scatter ||
                         Configuration.Type == ChartConfigurationType.Lines || 
                         Configuration.Type == ChartConfigurationType.Bars)

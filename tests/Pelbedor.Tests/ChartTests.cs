@@ -267,6 +267,8 @@ public class ChartTests
 
         var tooltip = Assert.IsType<AVToolTip>(Assert.Single(popups));
         Assert.Equal("b at 1", TestPlatform.Find<AVLabel>(tooltip).Text);
+        await Point(x - 2, y + 2);
+        Assert.Same(tooltip, Assert.Single(popups));
 
         await Point(100, 100);
         Assert.Empty(popups);
