@@ -53,7 +53,7 @@ public class StubFactory(float density = 1) : IFactory
     public ISKCanvasView SKCanvasView() => StubRenderer.Make<ISKCanvasView, StubCanvasView>();
     public IAVDatePicker AVDatePicker() => Make<IAVDatePicker>();
     public IAVConstraintLayout AVConstraintLayout() => StubRenderer.Make<IAVConstraintLayout, StubContainer>();
-    public IAVProgressBar AVProgressBar() => Make<IAVProgressBar>();
+    public IAVProgressBar AVProgressBar() => StubRenderer.Make<IAVProgressBar, StubProgressBar>();
     public IAVStack AVStack(Orientation orientation) => StubRenderer.Make<IAVStack, StubContainer>(r => r.Orientation = orientation);
     public IAVDepthStack AVDepthStack() => StubRenderer.Make<IAVDepthStack, StubContainer>();
     public IAVScrollView AVScrollView(Orientation orientation) => StubRenderer.Make<IAVScrollView, StubScrollView>(r => r.Orientation = orientation);
@@ -91,15 +91,12 @@ public class StubFactory(float density = 1) : IFactory
         r.Set("SelectedIndex", selectedIndex);
         r.Set("Style", style);
     });
-    public IAVJersey AVJersey() => StubRenderer.Make<IAVJersey, StubTouchView>();
+    public IAVJersey AVJersey() => StubRenderer.Make<IAVJersey, StubJersey>();
     public IAVColorPicker AVColorPicker() => Make<IAVColorPicker>();
     public IAVImageGenerator AVImageGenerator(string letter, AVColor insideColor, AVColor insideStrokeColor, AVColor outsideStrokeColor, int height = 62) =>
-        Make<IAVImageGenerator>(r =>
+        StubRenderer.Make<IAVImageGenerator, StubImageGenerator>(r =>
         {
-            r.Set("Letter", letter);
-            r.Set("InsideColor", insideColor);
-            r.Set("InsideStrokeColor", insideStrokeColor);
-            r.Set("OutsideStrokeColor", outsideStrokeColor);
+            r.Update(letter, insideColor, insideStrokeColor, outsideStrokeColor);
             r.Set("HeightRequest", height);
         });
     public IAVSettings AVSettingsNavigator(string title, string imageSource = "", AVColor? themeColor = null, string description = "") =>

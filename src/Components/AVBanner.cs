@@ -28,8 +28,8 @@ public class AVBanner : AVFrame
         set
         {
             _Style = value;
-            // Colors are applied only at the moment Style is assigned. ButtonLabel is recolored
-            // only if it already exists then.
+            // Colors are applied at the moment Style is assigned; a link built later by Configure
+            // takes the message's color.
             ApplyStyle();
         }
     }
@@ -111,6 +111,7 @@ public class AVBanner : AVFrame
             ButtonLabel = new AVLabel(TextStyle.Small);
             ButtonLabel.Text = buttonText;
             ButtonLabel.TextDecorations = TextDecorations.Underline;
+            ButtonLabel.TextColor = Label.TextColor;
 
             Button.Content = ButtonLabel;
             // The link view runs this callback; a null callback is passed through unchanged.

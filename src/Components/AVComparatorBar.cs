@@ -367,11 +367,13 @@ namespace Pelbedor.Components
                 // any other value shows both sides again.
                 if (percent == 100)
                 {
+                    LeftBar.IsVisible = true;
                     RightBar.IsVisible = false;
                 }
                 else if (percent == 0)
                 {
                     LeftBar.IsVisible = false;
+                    RightBar.IsVisible = true;
                 }
                 else
                 {

@@ -54,15 +54,12 @@ namespace Pelbedor.Components
                 if (onClick is not null) await onClick();
             };
 
-            // Without a handler, all touch feedback is turned off. It is never turned back on, so
-            // a later call that passes a handler still leaves the row disabled.
-            if (onClick is null)
-            {
-                this.HasPressedEffect = false;
-                this.IsClickEnabled = false;
-                this.HasHoverEffect = false;
-                this.IsDisabled = true;
-            }
+            // Without a handler, all touch feedback is turned off; a later call with a handler
+            // turns it back on.
+            this.HasPressedEffect = onClick is not null;
+            this.IsClickEnabled = onClick is not null;
+            this.HasHoverEffect = onClick is not null;
+            this.IsDisabled = onClick is null;
         }
     }
 }

@@ -64,7 +64,7 @@ public class AVHelpLabel : AVTouchView
 			{
 				BottomSheet?.Dispose();
 			}
-			BottomSheet = new AVBottomSheet(text, content());
+			BottomSheet = new AVBottomSheet(title, content());
 			await Pelbedor.Instance.Navigation.PushNotificationAsync(BottomSheet);
 		};
 

@@ -14,7 +14,7 @@ namespace Pelbedor.Components
         /// <summary>
         /// Set before the start delay in StartMovingText, so calls that arrive during the delay do
         /// not create a second timer; cleared by Pause, which makes the timer stop itself on its
-        /// next tick.
+        /// next tick, and by Stop, so a later Start moves the text again.
         /// </summary>
         bool TextIsMoving { get; set; }
         List<AVTickerEvent> Events { get; set; }
@@ -193,6 +193,7 @@ namespace Pelbedor.Components
 
         public void Stop()
         {
+            TextIsMoving = false;
             if (Timer != null)
             {
                 Timer.Stop();
@@ -211,8 +212,8 @@ namespace Pelbedor.Components
         /// </summary>
         async Task Present(AVTickerEvent e, bool animate)
         {
-            if (Ticker == null || Ticker.Renderer == null) return;
             CurrentEvent = e;
+            if (Ticker == null || Ticker.Renderer == null) return;
             if (e != null)
             {
                 if (!animate)
