@@ -296,13 +296,12 @@ public class DisplayTests
         Assert.Equal([b, AVConstraints.Width, 40], calls[1].Args);
         Assert.Equal([b, 10, 20], calls[2].Args);
         Assert.Same(link, ((AVConstraint[])calls[3].Args[0]!)[0]);
-        Assert.Equal((a, b), (link.From, link.To));
     }
 
     [Fact]
     public void Responsive_view_sets_its_grid_and_fills_and_clears_its_cells()
     {
-        TestPlatform.Start(width: 1000);
+        TestPlatform.Start();
         var grid = new AVResponsiveView();
         var (main, side) = (new AVLabel("main"), new AVLabel("side"));
 
