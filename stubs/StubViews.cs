@@ -226,7 +226,8 @@ public class StubCanvasView : StubRenderer
     public void InvalidateSurface()
     {
         var density = Pelbedor.Instance.DensityPixel;
-        var info = new SKImageInfo((int)Math.Round(Width * density), (int)Math.Round(Height * density));
+        // RGBA, as on Android: not every platform paints in Skia's native colour type.
+        var info = new SKImageInfo((int)Math.Round(Width * density), (int)Math.Round(Height * density), SKColorType.Rgba8888, SKAlphaType.Premul);
         if (info.Width <= 0 || info.Height <= 0 || OnPaintSurface == null) return;
         using var surface = SKSurface.Create(info);
         OnPaintSurface(new SKPaintSurfaceEventArgs(surface, info));

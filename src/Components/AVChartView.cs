@@ -178,10 +178,10 @@ public partial class AVChartView<T> : AVFrame
 
                 // Draw everything to a bitmap
                 _cachedBitmap?.Dispose();
-                // The bitmap is created at the surface's current pixel size. SKSurface.Create then
+                // The bitmap is created with the surface's image info. SKSurface.Create then
                 // writes straight into its pixels using the same imageInfo, so width, height and
                 // color type must match.
-                _cachedBitmap = new SKBitmap(imageInfo.Width, imageInfo.Height);
+                _cachedBitmap = new SKBitmap(imageInfo);
 
                 using (var bitmapSurface = SKSurface.Create(imageInfo, _cachedBitmap.GetPixels()))
                 {
@@ -1081,9 +1081,9 @@ public partial class AVChartView<T> : AVFrame
                 if (LegendValues is not null)
                     text = LegendValues.GetValueOrDefault(ForegroundStyle.Selector(id)) ?? "";
                 else if (ForegroundStyle.Label is not null)
-                    text = ForegroundStyle.Label(id).ToString() ?? "";
+                    text = ForegroundStyle.Label(id)?.ToString() ?? "";
                 else
-                    text = ForegroundStyle.Selector(id).ToString() ?? "";
+                    text = ForegroundStyle.Selector(id)?.ToString() ?? "";
                 
                 ChartSymbol symbol;
                 if (SymbolStyle.Selector is not null)
@@ -1114,9 +1114,9 @@ public partial class AVChartView<T> : AVFrame
                 string text = "";
                 
                 if (SymbolStyle.Label is not null)
-                    text = SymbolStyle.Label(id).ToString() ?? "";
+                    text = SymbolStyle.Label(id)?.ToString() ?? "";
                 else if (SymbolStyle.Selector is not null)
-                    text = SymbolStyle.Selector(id).ToString() ?? "";
+                    text = SymbolStyle.Selector(id)?.ToString() ?? "";
 
                 ChartSymbol symbol;
                 if (SymbolStyle.Selector is not null)

@@ -458,12 +458,18 @@ public class ChartTests
     [InlineData("values", "Alpha|Beta")]
     [InlineData("label", "Series a|Series b")]
     [InlineData("selector", "a|b")]
+    [InlineData("null label", "|Series b")]
     public void The_legend_shows_symbol_colour_and_text_per_series(string text, string expected)
     {
         TestPlatform.Start();
         var chart = Chart(ChartConfiguration.Lines(hasSymbols: true), [new("a", 0, 1), new("b", 0, 2), new("a", 1, 3), new("b", 1, 1)], c =>
         {
-            c.ForegroundStyle = Series(text == "label" ? p => $"Series {p.S}" : null);
+            c.ForegroundStyle = Series(text switch
+            {
+                "label" => p => $"Series {p.S}",
+                "null label" => p => p.S == "a" ? null! : $"Series {p.S}",
+                _ => null
+            });
             if (text == "values") c.LegendValues = new() { ["a"] = "Alpha", ["b"] = "Beta" };
             c.HasLegend = true;
         });
