@@ -17,8 +17,8 @@ public class StubFactory(float density = 1) : IFactory
 
     private static TInterface Make<TInterface>(Action<StubRenderer>? init = null) where TInterface : class => StubRenderer.Make<TInterface, StubRenderer>(init);
 
-    private static TInterface Settings<TInterface>(string title, string imageSource, AVColor? themeColor, string description) where TInterface : class =>
-        Make<TInterface>(r =>
+    private static TInterface Settings<TInterface, TStub>(string title, string imageSource, AVColor? themeColor, string description) where TInterface : class where TStub : StubSettingsRow =>
+        StubRenderer.Make<TInterface, TStub>(r =>
         {
             r.Set("Title", title);
             r.Set("ImageSource", imageSource);
@@ -79,7 +79,7 @@ public class StubFactory(float density = 1) : IFactory
         if (rootPage is AVPage page) r.Pages.Add(page);
     });
     public IAVPopup AVPopup() => StubRenderer.Make<IAVPopup, StubPopup>();
-    public IDataListView DataListView(List<string[]> list, string[] headerText) => Make<IDataListView>(r =>
+    public IDataListView DataListView(List<string[]> list, string[] headerText) => StubRenderer.Make<IDataListView, StubDataListView>(r =>
     {
         r.Set("Items", list);
         r.Set("HeaderText", headerText);
@@ -103,35 +103,35 @@ public class StubFactory(float density = 1) : IFactory
             r.Set("HeightRequest", height);
         });
     public IAVSettings AVSettingsNavigator(string title, string imageSource = "", AVColor? themeColor = null, string description = "") =>
-        Settings<IAVSettingsNavigator>(title, imageSource, themeColor, description);
+        Settings<IAVSettingsNavigator, StubSettingsRow>(title, imageSource, themeColor, description);
     public IAVSettings AVSettingsMultiValue(string title, string imageSource = "", AVColor? themeColor = null, string description = "") =>
-        Settings<IAVSettingsMultiValue>(title, imageSource, themeColor, description);
+        Settings<IAVSettingsMultiValue, StubSettingsMultiValue>(title, imageSource, themeColor, description);
     public IAVSettingsBoolean AVSettingsBoolean(string title, string imageSource = "", AVColor? themeColor = null, string description = "") =>
-        Settings<IAVSettingsBoolean>(title, imageSource, themeColor, description);
+        Settings<IAVSettingsBoolean, StubSettingsValue>(title, imageSource, themeColor, description);
     public IAVSettingsSelect AVSettingsSelect(string title, bool selected, string imageSource = "", AVColor? themeColor = null, string description = "")
     {
-        var row = Settings<IAVSettingsSelect>(title, imageSource, themeColor, description);
+        var row = Settings<IAVSettingsSelect, StubSettingsValue>(title, imageSource, themeColor, description);
         row.Selected = selected;
         return row;
     }
     public IAVSettings AVSettingsButton(string title, string imageSource = "", AVColor? themeColor = null, string description = "") =>
-        Settings<IAVSettings>(title, imageSource, themeColor, description);
+        Settings<IAVSettings, StubSettingsRow>(title, imageSource, themeColor, description);
     public IAVSettingsText AVSettingsText(string title, string text, string imageSource = "", AVColor? themeColor = null, string description = "")
     {
-        var row = Settings<IAVSettingsText>(title, imageSource, themeColor, description);
+        var row = Settings<IAVSettingsText, StubSettingsRow>(title, imageSource, themeColor, description);
         row.Text = text;
         return row;
     }
     public IAVSettingsEntry AVSettingsTextField(string title, string placeholder, string imageSource = "", AVColor? themeColor = null, string description = "")
     {
-        var row = Settings<IAVSettingsEntry>(title, imageSource, themeColor, description);
+        var row = Settings<IAVSettingsEntry, StubSettingsValue>(title, imageSource, themeColor, description);
         row.Entry = new AVEntry { Placeholder = placeholder };
         StubRenderer.RendererOf(row)!.Set("TitleLabel", new AVLabel(title));
         return row;
     }
     public IAVSettingsSlider AVSettingsSlider(string title, string min, string max, int steps, string imageSource = "", AVColor? themeColor = null, string description = "")
     {
-        var row = Settings<IAVSettingsSlider>(title, imageSource, themeColor, description);
+        var row = Settings<IAVSettingsSlider, StubSettingsValue>(title, imageSource, themeColor, description);
         var renderer = StubRenderer.RendererOf(row)!;
         renderer.Set("Min", min);
         renderer.Set("Max", max);
@@ -140,15 +140,15 @@ public class StubFactory(float density = 1) : IFactory
     }
     public IAVSettingsKeyboard AVSettingsKeyboard(string title, List<VirtualKey> keys, string imageSource = "", AVColor? themeColor = null, string description = "")
     {
-        var row = Settings<IAVSettingsKeyboard>(title, imageSource, themeColor, description);
+        var row = Settings<IAVSettingsKeyboard, StubSettingsValue>(title, imageSource, themeColor, description);
         StubRenderer.RendererOf(row)!.Set("Keys", keys);
         return row;
     }
     public IAVSettings AVSettingsMultiSelectionValue(string title, string imageSource = "", AVColor? themeColor = null, string description = "") =>
-        Settings<IAVSettingsMultiSelectionValue>(title, imageSource, themeColor, description);
+        Settings<IAVSettingsMultiSelectionValue, StubSettingsMultiSelection>(title, imageSource, themeColor, description);
     public IAVSettingsMinMax AVSettingsMinMax(string title, int minValue, int maxValue, int min, int max, int increases = 1, AVColor? themeColor = null, string description = "")
     {
-        var row = Settings<IAVSettingsMinMax>(title, "", themeColor, description);
+        var row = Settings<IAVSettingsMinMax, StubSettingsMinMax>(title, "", themeColor, description);
         row.MinValue = minValue;
         row.MaxValue = maxValue;
         var renderer = StubRenderer.RendererOf(row)!;

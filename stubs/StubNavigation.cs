@@ -27,7 +27,7 @@ public class StubPage : StubFrame
 
     public AVIconButton AddToolbarItem(string name, string icon, Func<Task> onClick, string identifier, bool hasTint)
     {
-        var button = new AVIconButton { OnClick = onClick };
+        var button = new AVIconButton { OnClick = onClick, Source = icon };
         RightBarStack.Add(button);
         return button;
     }

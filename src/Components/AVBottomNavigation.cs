@@ -46,7 +46,8 @@ public class AVBottomNavigation : AVVerticalStack, IAVBottomNavigation
 
     public void SetThemeColor(AVColor primary, AVColor secondary)
     {
-        // no-op
+        foreach (var tab in Tabs)
+            tab.SetThemeColor(primary, secondary);
     }
 
     public void Rename(params string[] newTitles)
@@ -134,6 +135,9 @@ public class AVBottomNavigation : AVVerticalStack, IAVBottomNavigation
 
         AVImage Image { get; set; }
         AVLabel Label { get; set; }
+        AVColor Primary { get; set; } = Pelbedor.Instance.Theme.PrimaryColor;
+        AVColor Secondary { get; set; } = Pelbedor.Instance.Theme.SecondaryColor;
+        bool Active { get; set; }
 
         public Tab(string text, string icon)
         {
@@ -159,12 +163,13 @@ public class AVBottomNavigation : AVVerticalStack, IAVBottomNavigation
 
         public void SetActive(bool isActive)
         {
+            Active = isActive;
             if (isActive)
             {
                 // The active color is picked against BackgroundSecondary from the primary and
-                // secondary theme colors, using 2 as the factor.
-                var color = Pelbedor.Instance.Theme.PrimaryColor.GetColorFromBackground(
-                    Pelbedor.Instance.Theme.SecondaryColor,
+                // secondary colors (the theme's until SetThemeColor), using 2 as the factor.
+                var color = Primary.GetColorFromBackground(
+                    Secondary,
                     Pelbedor.Instance.Theme.BackgroundSecondary,
                     2f
                 );
@@ -177,6 +182,13 @@ public class AVBottomNavigation : AVVerticalStack, IAVBottomNavigation
                 Image.TintColor = Pelbedor.Instance.Theme.LightTextColor;
                 Label.TextColor = Pelbedor.Instance.Theme.LightTextColor;
             }
+        }
+
+        public void SetThemeColor(AVColor primary, AVColor secondary)
+        {
+            Primary = primary;
+            Secondary = secondary;
+            SetActive(Active);
         }
     }
 }

@@ -202,7 +202,8 @@ public class AVCarouselView : AVHorizontalStack
 
 		IsArrowsVisible = true;
 
-		// Pan is never assigned in the code shown, so no recognizer is attached here.
+		Pan = new Gestures.AVPanGestureRecognizer();
+		Pan.PanUpdated += PanGesture_PanUpdated;
 		if (Pan != null)
 		{
 			AddGestureRecognizer(Pan);
@@ -315,8 +316,8 @@ public class AVCarouselView : AVHorizontalStack
 					},
 					Views[ActivePage].TranslationX,
 					0,
-					16,
 					Time,
+					16,
 					Easing.CubicInOut);
 
 				var previous = Previous(ActivePage);

@@ -7,7 +7,7 @@ namespace Pelbedor.Components
     /// <summary>
     /// A component that represents a settings item.
     /// </summary>
-    public abstract class AVSettingsItem : AVComponent
+    public abstract class AVSettingsItem : AVComponent, IAVSettings
     {
         /// <summary>
         /// Subclasses pass in a factory renderer that must implement IAVSettings, otherwise this

@@ -111,6 +111,7 @@ namespace Pelbedor.Components
 
         private async Task ScrollToMinimum()
         {
+            this.FindParentOfType<IAVScrollView>()?.ScrollTo(0, 0);
         }
         public async Task Select(int index, bool animate = true)
         {

@@ -36,13 +36,12 @@ public class AVPage : AVContent, IAVPage
 	}
 
 	/// <summary>
-	/// Shares the Appearing handler slot with Appearing, so setting one replaces what the other
-	/// set.
+	/// The renderer's own FirstAppearing slot, kept apart from Appearing.
 	/// </summary>
 	public EventHandler FirstAppearing
 	{
-		get => Renderer.Appearing;
-		set => Renderer.Appearing = value;
+		get => Renderer.FirstAppearing;
+		set => Renderer.FirstAppearing = value;
 	}
 
 	public new AVComponent Content
