@@ -99,8 +99,8 @@ public class ListTests
         Assert.Equal([AVColors.Blue, theme.TextColor], row.TextColor);
 
         row.SetPotential([star, null!], new[] { 10, 10 });
-        Assert.Equal([AVColors.Red.GetHexString(), theme.LightTextColor.GetHexString(), null, null], row.MotivationColor);
-        Assert.Equal(["star.png", "potential_left_five.png", null, null], row.PotentialImageSource);
+        Assert.Equal([AVColors.Red.GetHexString(), theme.LightTextColor.GetHexString(), null, null], row.MotivationColor.ToList<string?>());
+        Assert.Equal(["star.png", "potential_left_five.png", null, null], row.PotentialImageSource.ToList<string?>());
         Assert.Equal([true, false], row.PotentialsVisible);
         Assert.Equal([4, 0], row.PotentialValue);
     }
@@ -182,7 +182,7 @@ public class ListTests
         rows[5].Enable();
         await Row(rows[5]).Tap();
 
-        Assert.Equal([.. rows.Where((_, i) => i is not (5 or 6)).Select(r => r.Title), "Log out"], clicked);
+        Assert.Equal([.. rows.Where((_, i) => i is not (5 or 6)).Select(r => r.Title!), "Log out"], clicked);
     }
 
     [Fact]
