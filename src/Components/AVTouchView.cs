@@ -91,7 +91,7 @@ public class AVTouchView : AVComponent, IAVTouchView
     /// </summary>
     public new AVColor BackgroundColor
     {
-        get => AppearanceForState[ControlState.Normal].BackgroundColor ?? AVColors.Transparent;
+        get => AppearanceForState.GetValueOrDefault(ControlState.Normal) is { View: null } normal ? normal.BackgroundColor ?? AVColors.Transparent : base.BackgroundColor;
         set
         {
             if (AppearanceForState.ContainsKey(ControlState.Normal) && AppearanceForState[ControlState.Normal].View == null)

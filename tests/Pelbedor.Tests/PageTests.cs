@@ -203,6 +203,27 @@ public class PageTests
         }
     }
 
+    /// <summary>
+    /// A platform whose touch views start with no appearance at all.
+    /// </summary>
+    private sealed class BareTouchViewFactory : StubFactory, IFactory
+    {
+        public new IAVTouchView AVTouchView() => StubRenderer.Make<IAVTouchView, StubTouchView>(r => r.AppearanceForState.Clear());
+    }
+
+    [Fact]
+    public void Toolbar_tabs_build_on_touch_views_without_a_normal_appearance()
+    {
+        TestPlatform.Start();
+        Pelbedor.Instance.Init(Pelbedor.Instance.Theme, 1024, 768, Idiom.Tablet, new BareTouchViewFactory(), Platform.Windows);
+
+        var tabs = new AVTabs(("A", "a.png"), ("B", "b.png"));
+
+        var first = TestPlatform.Descendants(tabs).OfType<AVTouchView>().First();
+        Assert.NotEqual(AVColors.Transparent, first.BackgroundColor);
+        Assert.Equal(first.BackgroundColor, TestPlatform.Stub<StubTouchView>(first).Get<AVColor>("BackgroundColor"));
+    }
+
     [Fact]
     public async Task A_generic_page_builds_its_view_on_first_render_only()
     {
