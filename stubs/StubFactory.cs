@@ -15,10 +15,27 @@ public class StubFactory(float density = 1) : IFactory
     public IAVContent? RootPage { get; private set; }
     public List<Uri> OpenedUris { get; } = [];
 
-    private static TInterface Make<TInterface>(Action<StubRenderer>? init = null) where TInterface : class => StubRenderer.Make<TInterface, StubRenderer>(init);
+    /// <summary>
+    /// Every renderer this factory handed out, oldest first, also those a wrapper keeps private.
+    /// </summary>
+    public List<StubRenderer> Renderers { get; } = [];
 
-    private static TInterface Settings<TInterface, TStub>(string title, string imageSource, AVColor? themeColor, string description) where TInterface : class where TStub : StubSettingsRow =>
-        StubRenderer.Make<TInterface, TStub>(r =>
+    /// <summary>
+    /// The latest renderer of this stand-in type or renderer interface that the factory handed out.
+    /// </summary>
+    public T Latest<T>() where T : class => Renderers.OfType<T>().Last();
+
+    private TInterface Make<TInterface, TStub>(Action<TStub>? init = null) where TInterface : class where TStub : StubRenderer
+    {
+        var renderer = StubRenderer.Make<TInterface, TStub>(init);
+        Renderers.Add((StubRenderer)(object)renderer);
+        return renderer;
+    }
+
+    private TInterface Make<TInterface>(Action<StubRenderer>? init = null) where TInterface : class => Make<TInterface, StubRenderer>(init);
+
+    private TInterface Settings<TInterface, TStub>(string title, string imageSource, AVColor? themeColor, string description) where TInterface : class where TStub : StubSettingsRow =>
+        Make<TInterface, TStub>(r =>
         {
             r.Set("Title", title);
             r.Set("ImageSource", imageSource);
@@ -27,12 +44,12 @@ public class StubFactory(float density = 1) : IFactory
         });
 
     public IAVActivityIndicator AVActivityIndicator(AVActivityIndicatorSize size) => Make<IAVActivityIndicator>(r => r.Set("Size", size));
-    public IAVEntry AVEntry() => StubRenderer.Make<IAVEntry, StubEntry>();
+    public IAVEntry AVEntry() => Make<IAVEntry, StubEntry>();
     public IAdView AdView() => Make<IAdView>();
     public IAdView InlineAdView() => Make<IAdView>();
-    public IAVEditor AVEditor() => StubRenderer.Make<IAVEditor, StubEntry>();
-    public IAVSlider AVSlider() => StubRenderer.Make<IAVSlider, StubSlider>();
-    public IAVListView AVListView(Orientation orientation) => StubRenderer.Make<IAVListView, StubListView>(r => r.Orientation = orientation);
+    public IAVEditor AVEditor() => Make<IAVEditor, StubEntry>();
+    public IAVSlider AVSlider() => Make<IAVSlider, StubSlider>();
+    public IAVListView AVListView(Orientation orientation) => Make<IAVListView, StubListView>(r => r.Orientation = orientation);
     public IAVAudioPlayer AVAudioPlayer() => Make<IAVAudioPlayer>();
     public IAVView AVView() => Make<IAVView>();
     public IAVImage AVImage() => Make<IAVImage>();
@@ -49,52 +66,52 @@ public class StubFactory(float density = 1) : IFactory
             r.Set("Distribution", distribution);
             r.Set("Position", position);
         });
-    public IAVSwitch AVSwitch() => StubRenderer.Make<IAVSwitch, StubSwitch>();
-    public ISKCanvasView SKCanvasView() => StubRenderer.Make<ISKCanvasView, StubCanvasView>();
-    public IAVDatePicker AVDatePicker() => StubRenderer.Make<IAVDatePicker, StubDatePicker>();
-    public IAVConstraintLayout AVConstraintLayout() => StubRenderer.Make<IAVConstraintLayout, StubContainer>();
-    public IAVProgressBar AVProgressBar() => StubRenderer.Make<IAVProgressBar, StubProgressBar>();
-    public IAVStack AVStack(Orientation orientation) => StubRenderer.Make<IAVStack, StubContainer>(r => r.Orientation = orientation);
-    public IAVDepthStack AVDepthStack() => StubRenderer.Make<IAVDepthStack, StubContainer>();
-    public IAVScrollView AVScrollView(Orientation orientation) => StubRenderer.Make<IAVScrollView, StubScrollView>(r => r.Orientation = orientation);
-    public IAVImagePicker AVImagePicker() => StubRenderer.Make<IAVImagePicker, StubImagePicker>();
-    public IAVFilePicker AVFilePicker() => StubRenderer.Make<IAVFilePicker, StubFilePicker>();
-    public IAVFrame AVFrame() => StubRenderer.Make<IAVFrame, StubFrame>();
-    public IAVMap AVMap(double latitude, double longitude) => StubRenderer.Make<IAVMap, StubMap>(r =>
+    public IAVSwitch AVSwitch() => Make<IAVSwitch, StubSwitch>();
+    public ISKCanvasView SKCanvasView() => Make<ISKCanvasView, StubCanvasView>();
+    public IAVDatePicker AVDatePicker() => Make<IAVDatePicker, StubDatePicker>();
+    public IAVConstraintLayout AVConstraintLayout() => Make<IAVConstraintLayout, StubContainer>();
+    public IAVProgressBar AVProgressBar() => Make<IAVProgressBar, StubProgressBar>();
+    public IAVStack AVStack(Orientation orientation) => Make<IAVStack, StubContainer>(r => r.Orientation = orientation);
+    public IAVDepthStack AVDepthStack() => Make<IAVDepthStack, StubContainer>();
+    public IAVScrollView AVScrollView(Orientation orientation) => Make<IAVScrollView, StubScrollView>(r => r.Orientation = orientation);
+    public IAVImagePicker AVImagePicker() => Make<IAVImagePicker, StubImagePicker>();
+    public IAVFilePicker AVFilePicker() => Make<IAVFilePicker, StubFilePicker>();
+    public IAVFrame AVFrame() => Make<IAVFrame, StubFrame>();
+    public IAVMap AVMap(double latitude, double longitude) => Make<IAVMap, StubMap>(r =>
     {
         r.Set("Latitude", latitude);
         r.Set("Longitude", longitude);
     });
-    public IAVWrapLayout AVWrapLayout() => StubRenderer.Make<IAVWrapLayout, StubContainer>();
-    public IAVResponsiveView AVResponsiveView() => StubRenderer.Make<IAVResponsiveView, StubResponsiveView>();
-    public IAVTouchView AVTouchView() => StubRenderer.Make<IAVTouchView, StubTouchView>();
-    public IAVPage AVPage() => StubRenderer.Make<IAVPage, StubPage>();
-    public IAVFlyoutPage AVFlyoutPage(AVPage page, AVPage flyoutPageProvider) => StubRenderer.Make<IAVFlyoutPage, StubFlyoutPage>(r =>
+    public IAVWrapLayout AVWrapLayout() => Make<IAVWrapLayout, StubContainer>();
+    public IAVResponsiveView AVResponsiveView() => Make<IAVResponsiveView, StubResponsiveView>();
+    public IAVTouchView AVTouchView() => Make<IAVTouchView, StubTouchView>();
+    public IAVPage AVPage() => Make<IAVPage, StubPage>();
+    public IAVFlyoutPage AVFlyoutPage(AVPage page, AVPage flyoutPageProvider) => Make<IAVFlyoutPage, StubFlyoutPage>(r =>
     {
         r.Pages.Add(page);
         r.FlyoutPage = flyoutPageProvider;
     });
-    public IAVNavigationController AVNavigationController(IAVPage rootPage) => StubRenderer.Make<IAVNavigationController, StubNavigationController>(r =>
+    public IAVNavigationController AVNavigationController(IAVPage rootPage) => Make<IAVNavigationController, StubNavigationController>(r =>
     {
         if (rootPage is AVPage page) r.Pages.Add(page);
     });
-    public IAVPopup AVPopup() => StubRenderer.Make<IAVPopup, StubPopup>();
-    public IDataListView DataListView(List<string[]> list, string[] headerText) => StubRenderer.Make<IDataListView, StubDataListView>(r =>
+    public IAVPopup AVPopup() => Make<IAVPopup, StubPopup>();
+    public IDataListView DataListView(List<string[]> list, string[] headerText) => Make<IDataListView, StubDataListView>(r =>
     {
         r.Set("Items", list);
         r.Set("HeaderText", headerText);
     });
-    public IAVSegmentedControl AVSegmentedControl(params string[] items) => StubRenderer.Make<IAVSegmentedControl, StubSegmentedControl>(r => r.Set("Titles", items));
-    public IAVSegmentedControl AVSegmentedControl(int selectedIndex, SegmentedControlStyle style, params string[] segments) => StubRenderer.Make<IAVSegmentedControl, StubSegmentedControl>(r =>
+    public IAVSegmentedControl AVSegmentedControl(params string[] items) => Make<IAVSegmentedControl, StubSegmentedControl>(r => r.Set("Titles", items));
+    public IAVSegmentedControl AVSegmentedControl(int selectedIndex, SegmentedControlStyle style, params string[] segments) => Make<IAVSegmentedControl, StubSegmentedControl>(r =>
     {
         r.Set("Titles", segments);
         r.Set("SelectedIndex", selectedIndex);
         r.Set("Style", style);
     });
-    public IAVJersey AVJersey() => StubRenderer.Make<IAVJersey, StubJersey>();
-    public IAVColorPicker AVColorPicker() => StubRenderer.Make<IAVColorPicker, StubColorPicker>();
+    public IAVJersey AVJersey() => Make<IAVJersey, StubJersey>();
+    public IAVColorPicker AVColorPicker() => Make<IAVColorPicker, StubColorPicker>();
     public IAVImageGenerator AVImageGenerator(string letter, AVColor insideColor, AVColor insideStrokeColor, AVColor outsideStrokeColor, int height = 62) =>
-        StubRenderer.Make<IAVImageGenerator, StubImageGenerator>(r =>
+        Make<IAVImageGenerator, StubImageGenerator>(r =>
         {
             r.Update(letter, insideColor, insideStrokeColor, outsideStrokeColor);
             r.Set("HeightRequest", height);
@@ -155,7 +172,7 @@ public class StubFactory(float density = 1) : IFactory
         return row;
     }
 
-    public IPanGestureRecognizer PanGestureRecognizer() => StubRenderer.Make<IPanGestureRecognizer, StubPanGestureRecognizer>();
+    public IPanGestureRecognizer PanGestureRecognizer() => Make<IPanGestureRecognizer, StubPanGestureRecognizer>();
 
     public void BeginInvokeOnMainThread(Action action) => action();
     public void BeginInvokeOnMainThread(Action action, AVComponent source) => action();

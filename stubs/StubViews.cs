@@ -232,7 +232,6 @@ public class StubCanvasView : StubRenderer
         using var surface = SKSurface.Create(info);
         OnPaintSurface(new SKPaintSurfaceEventArgs(surface, info));
         using var image = surface.Snapshot();
-        Picture?.Dispose();
         Picture = SKBitmap.FromImage(image);
     }
 

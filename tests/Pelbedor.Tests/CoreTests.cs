@@ -1,5 +1,4 @@
 using System.Collections.Concurrent;
-using System.Reflection;
 using Pelbedor.Components;
 using Pelbedor.Core;
 using Pelbedor.Gestures;
@@ -597,9 +596,9 @@ public class CoreTests
     [Fact]
     public async Task The_audio_player_drives_the_platform_player()
     {
-        TestPlatform.Start();
+        var factory = TestPlatform.Start();
         var player = new AVAudioPlayer();
-        var platform = (StubRenderer)typeof(AVAudioPlayer).GetProperty("Renderer", BindingFlags.NonPublic | BindingFlags.Instance)!.GetValue(player)!;
+        var platform = StubRenderer.RendererOf(factory.Latest<IAVAudioPlayer>())!;
         using var stream = new MemoryStream([1, 2, 3]);
 
         player.Play("goal.mp3");

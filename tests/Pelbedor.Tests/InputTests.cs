@@ -1,4 +1,3 @@
-using System.Reflection;
 using Pelbedor.Components;
 using Pelbedor.Core;
 using Pelbedor.Notifications;
@@ -17,10 +16,9 @@ public class InputTests
     private static Pelbedor Lib => Pelbedor.Instance;
 
     /// <summary>
-    /// The renderer a wrapper keeps in a private property (pickers that are not views).
+    /// The latest renderer of a stand-in type that the platform handed out, also one a wrapper keeps private.
     /// </summary>
-    private static T Hidden<T>(object owner, string property) =>
-        (T)owner.GetType().GetProperty(property, BindingFlags.NonPublic | BindingFlags.Instance)!.GetValue(owner)!;
+    private static T Latest<T>() where T : class => ((StubFactory)Lib.Factory).Latest<T>();
 
     private static StubEntry EntryOf(object view) => TestPlatform.Stub<StubEntry>(TestPlatform.Find<AVEntry>(view));
 
@@ -356,7 +354,7 @@ public class InputTests
                 break;
         }
         Func<bool> opened = kind == "date"
-            ? () => TestPlatform.Stub<StubDatePicker>(Hidden<AVDatePicker>(view, "Picker")).IsShown
+            ? () => Latest<StubDatePicker>().IsShown
             : () => Lib.Navigation.Popups.Count > 0;
         var touch = Touches(view)[0];
 
@@ -452,7 +450,7 @@ public class InputTests
         };
 
         await Touches(dropDown)[0].Tap();
-        var picker = TestPlatform.Stub<StubDatePicker>(Hidden<AVDatePicker>(dropDown, "Picker"));
+        var picker = Latest<StubDatePicker>();
         Assert.Equal((true, new DateTime(2024, 1, 1), new DateTime(2024, 9, 30), new DateTime(2024, 6, 1)),
             (picker.IsShown, picker.MinimumDate!.Value, picker.MaximumDate!.Value, picker.Get<DateTime>("Date")));
         await picker.Choose(new DateTime(2024, 7, 14));
@@ -473,7 +471,7 @@ public class InputTests
 
         dropDown.SetDates(DateTime.Parse(min), DateTime.Parse(max), new DateTime(2024, 6, 1));
 
-        var picker = TestPlatform.Stub<StubDatePicker>(Hidden<AVDatePicker>(dropDown, "Picker"));
+        var picker = Latest<StubDatePicker>();
         Assert.Equal((DateTime.Parse(keptMin), DateTime.Parse(keptMax)), (picker.MinimumDate!.Value, picker.MaximumDate!.Value));
     }
 
@@ -546,7 +544,7 @@ public class InputTests
         var picker = new AVFilePicker();
         var files = new List<(string, string)>();
         picker.OnFilePicked = (name, stream) => files.Add((name, new StreamReader(stream).ReadToEnd()));
-        var stub = (StubFilePicker)StubRenderer.RendererOf(Hidden<IAVFilePicker>(picker, "Renderer"))!;
+        var stub = Latest<StubFilePicker>();
 
         await picker.SelectFile(page);
         Assert.True(picker.IsFileBeingPicked);

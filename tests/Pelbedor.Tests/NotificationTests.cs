@@ -607,7 +607,7 @@ public class NotificationTests
 
         await picker.SelectImage(page, "/tmp", "photo.png");
         Assert.True(picker.IsImageBeingPicked);
-        var stub = (StubImagePicker)typeof(AVImagePicker).GetProperty("Renderer", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)!.GetValue(picker)!;
+        var stub = ((StubFactory)Pelbedor.Instance.Factory).Latest<StubImagePicker>();
         stub.Pick("/tmp/photo.png");
 
         Assert.Equal(["/tmp/photo.png"], picked);
