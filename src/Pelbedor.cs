@@ -16,7 +16,7 @@ namespace Pelbedor
         private bool IsRunningCommand;
         public PelbedorTheme Theme { get; set; } = new DarkTheme(new AVColor(255,255,255,255),new AVColor(0,0,0,255));
         public string DefaultImage { get; set; } = "";
-        public string DefaultAlertText { get; set; } = "";
+        public string DefaultAlertText { get; set; } = "Ok";
         public string DefaultCloseText { get; set; } = "Close";
         public string DefaultNothingYet { get; set; } = "Nothing Yet";
         public string DefaultConfirmText { get; set; } = "Confirm";

@@ -161,16 +161,16 @@ public partial class AVChartView<T> : AVFrame
         Content = stack;
 
         Density = Pelbedor.Instance.DensityPixel;
-        // Renders the whole chart into _cachedBitmap only while NeedRedraw is set. Every other
-        // paint just copies that bitmap, so any change to data or style shows up only after
-        // Redraw() sets the flag again.
+        // Renders the whole chart into _cachedBitmap only while NeedRedraw is set or the surface's
+        // size is not the bitmap's. Every other paint just copies that bitmap, so any change to
+        // data or style shows up only after Redraw() sets the flag again.
         Canvas.OnPaintSurface = e =>
         {
             var imageInfo = e.Info;
             var surface = e.Surface;
             var canvas = surface.Canvas;
 
-            if (NeedRedraw)
+            if (NeedRedraw || _cachedBitmap?.Info.Size != imageInfo.Size)
             {
                 // The flag is cleared before drawing starts, so an exception while drawing leaves
                 // the stale bitmap in place until the next Redraw().
@@ -615,6 +615,13 @@ public partial class AVChartView<T> : AVFrame
 
         // Dibujar líneas de la cuadrícula en el eje Y
         DrawYGridLines(canvas, paddedBounds, yMin, yMax);
+        // Bars leave room for half a group of bars on each side of the plot, so that every bar
+        // lies inside it and still stands over its X label.
+        if (Configuration.Type == ChartConfigurationType.Bars)
+        {
+            var groups = Data.Select(ForegroundStyle.Selector ?? SymbolStyle.Selector ?? (_ => 0)).Distinct().Count();
+            paddedBounds.Inflate(-SymbolSize * Density * groups / 2f, 0);
+        }
         DrawXGridLines(canvas, paddedBounds, bounds, xMin, xMax);
         
         var pointsData = new Dictionary<object, List<(float, float, SKColor)>>();

@@ -274,7 +274,7 @@ namespace Pelbedor.Notifications
             // opens.
             Refresh();
             await Instance.Navigation.PushNotificationAsync(this);
-            if (SearchBar != null && SearchBar.IsVisible)
+            if (SearchBarFrame != null && SearchBarFrame.IsVisible)
             {
                 // Focus goes to the search field only when it is visible, so the user can type
                 // straight away.

@@ -314,6 +314,12 @@ namespace Pelbedor.Utils
 				case AVIcon.Forward:
 					name = "pelbedor_forward";
 					break;
+				case AVIcon.Arrow_Left:
+					name = "pelbedor_arrow_left";
+					break;
+				case AVIcon.Arrow_Right:
+					name = "pelbedor_arrow_right";
+					break;
 			}
 			// Only Small adds a suffix; every other size uses the unsuffixed file.
 			if (size == AVIconSize.Small) name += "_sm";

@@ -237,12 +237,16 @@ public class ChartTests
     {
         TestPlatform.Start();
         var data = Enumerable.Range(0, 50).Select(i => new P("a", i, i % 7)).ToList();
-        var configuration = type == ChartConfigurationType.Lines ? ChartConfiguration.Lines() : ChartConfiguration.Scatter();
+        var configuration = type == ChartConfigurationType.Lines ? ChartConfiguration.Lines(hasSymbols: true) : ChartConfiguration.Scatter();
         var chart = new AVChartView<P>(configuration, data, p => p.X, p => p.Y) { Scrollable = scrollable };
 
         StubRenderer.RendererOf(chart)!.Resize(400, 300);
 
         Assert.Equal((width, 300), (Picture(chart).Width, Picture(chart).Height));
+        // The last point (49, 0) is drawn, and tapped, at the plot's right end.
+        var (x, y) = Center(chart.DataPositions[^1].Item1);
+        Assert.Equal((width - 40f, 268f), (x, y));
+        Assert.NotEqual(0, Picture(chart).GetPixel((int)x, (int)y).Alpha);
     }
 
     [Theory]
@@ -420,6 +424,9 @@ public class ChartTests
         Assert.False(Is(picture.GetPixel(193, (int)At(1, 2.5f, 0, 2, 0, 8).Y), Green));
         Assert.Equal(6, Enumerable.Range(0, 400).Count(x => Is(picture.GetPixel(x, (int)zero - 4), Red) && !Is(picture.GetPixel(x - 1, (int)zero - 4), Red))
             + Enumerable.Range(0, 400).Count(x => Is(picture.GetPixel(x, (int)zero - 4), Green) && !Is(picture.GetPixel(x - 1, (int)zero - 4), Green)));
+        // Every bar lies inside the plot (16..360), clear of the Y labels on its right.
+        var bars = Enumerable.Range(0, 400).Where(x => Is(picture.GetPixel(x, (int)zero - 4), Red) || Is(picture.GetPixel(x, (int)zero - 4), Green)).ToList();
+        Assert.Equal((16, 359), (bars.Min(), bars.Max()));
     }
 
     [Fact]

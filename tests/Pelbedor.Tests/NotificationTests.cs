@@ -188,6 +188,7 @@ public class NotificationTests
         var label = All<AVLabel>(modal).First(l => l.Style == TextStyle.Small);
         Assert.Equal(shown, TestPlatform.Stub<StubRenderer>(label).IsVisible);
         Assert.Equal(attributes, modal.ScreenAttributes);
+        Assert.Equal(["Ok"], modal.Buttons.Select(b => b.Text));
     }
 
     [Theory]
@@ -294,16 +295,20 @@ public class NotificationTests
     [Theory]
     [InlineData(4, false, 184)]
     [InlineData(12, true, 48 + 16 + 412)]
-    public void TipSelector_SearchBarAboveTenItems(int count, bool search, int height)
+    public async Task TipSelector_SearchBarAboveTenItems(int count, bool search, int height)
     {
         TestPlatform.StartWithPage();
         var selector = new AVDropDownTipSelector(Enumerable.Range(0, count).ToList());
         var frame = (AVFrame)selector.Content;
+        var field = All<AVTextField>(selector).Single();
+        var focused = false;
+        field.OnFocused = () => focused = true;
 
         TestPlatform.Stub<StubFrame>(frame).Resize(300, 200);
+        await selector.Show();
 
-        var field = All<AVTextField>(selector).Single();
         Assert.Equal(search, TestPlatform.Stub<StubRenderer>(TestPlatform.Stub<StubRenderer>(field).Parent!).IsVisible);
+        Assert.Equal(search, focused);
         Assert.Equal(height, frame.HeightRequest);
     }
 
@@ -547,6 +552,7 @@ public class NotificationTests
     [InlineData(100, 740, AVPopover.Position.Trailing, 100, 690)]
     [InlineData(100, 20, AVPopover.Position.Leading, 100, 60)]
     [InlineData(980, 100, AVPopover.Position.Trailing, 920, 140)]
+    [InlineData(0, 100, AVPopover.Position.Center, 40, 95)]
     public async Task Popover_PlacedByParentAndFlippedWhenItWouldOverflow(int x, int y, AVPopover.Position preferredY, int expectedX, int expectedY)
     {
         TestPlatform.StartWithPage();

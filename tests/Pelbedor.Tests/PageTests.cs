@@ -417,6 +417,7 @@ public class PageTests
         var (carousel, views, dots, changes) = await Carousel();
         Assert.Equal([0d, 400, -400], views.Select(v => v.TranslationX));
         Assert.Equal([true, false, false], dots.Select(d => d.IsActive));
+        Assert.Equal(["pelbedor_arrow_left.png", "pelbedor_arrow_right.png"], Touches(carousel).Take(2).Select(t => TestPlatform.Find<AVImage>(t).Source.Value));
 
         await TestPlatform.Stub<StubTouchView>(Touches(carousel)[1]).Tap();
         await Until(() => changes() == 1);
