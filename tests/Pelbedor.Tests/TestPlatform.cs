@@ -13,8 +13,10 @@ internal static class TestPlatform
 {
     public static StubFactory Start(Idiom idiom = Idiom.Tablet, Platform platform = Platform.Windows, int width = 1024, int height = 768, float density = 1)
     {
-        typeof(Pelbedor).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static)!.SetValue(null, null);
         var factory = new StubFactory(density);
+        // The fresh library holds its factory before it is seen, so an animation timer left by an
+        // earlier test never finds it without one.
+        typeof(Pelbedor).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static)!.SetValue(null, new Pelbedor { Factory = factory });
         Pelbedor.Instance.Init(new DarkTheme(AVColors.Blue, AVColors.Green), width, height, idiom, factory, platform);
         return factory;
     }
