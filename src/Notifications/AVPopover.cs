@@ -96,7 +96,7 @@ public class AVPopover : AVPopup
         }
         else if (point.Item1 < 0)
         {
-            posX = Position.Trailing;
+            posX = Position.Leading;
         }
 
         // Recomputes only when a side was flipped.

@@ -548,19 +548,19 @@ public class NotificationTests
     }
 
     [Theory]
-    [InlineData(100, 100, AVPopover.Position.Trailing, 100, 140)]
-    [InlineData(100, 740, AVPopover.Position.Trailing, 100, 690)]
-    [InlineData(100, 20, AVPopover.Position.Leading, 100, 60)]
-    [InlineData(980, 100, AVPopover.Position.Trailing, 920, 140)]
-    [InlineData(0, 100, AVPopover.Position.Center, 40, 95)]
-    public async Task Popover_PlacedByParentAndFlippedWhenItWouldOverflow(int x, int y, AVPopover.Position preferredY, int expectedX, int expectedY)
+    [InlineData(100, 100, AVPopover.Position.Leading, AVPopover.Position.Trailing, 100, 140)]
+    [InlineData(100, 740, AVPopover.Position.Leading, AVPopover.Position.Trailing, 100, 690)]
+    [InlineData(100, 20, AVPopover.Position.Leading, AVPopover.Position.Leading, 100, 60)]
+    [InlineData(980, 100, AVPopover.Position.Leading, AVPopover.Position.Trailing, 920, 140)]
+    [InlineData(0, 100, AVPopover.Position.Center, AVPopover.Position.Trailing, 0, 140)]
+    public async Task Popover_PlacedByParentAndFlippedWhenItWouldOverflow(int x, int y, AVPopover.Position preferredX, AVPopover.Position preferredY, int expectedX, int expectedY)
     {
         TestPlatform.StartWithPage();
         var anchor = new AVLabel("anchor");
         var anchorStub = TestPlatform.Stub<StubRenderer>(anchor);
         anchorStub.Position = (x, y);
         anchorStub.Resize(40, 40);
-        var tip = new AVToolTip("tip") { PreferredYPosition = preferredY };
+        var tip = new AVToolTip("tip") { PreferredXPosition = preferredX, PreferredYPosition = preferredY };
         tip.Attach(anchor);
         await Show(tip);
 
