@@ -184,12 +184,17 @@ namespace Pelbedor.Components
                 {
                     // A true result from Lock() ends this tap without running the handler. Click
                     // and long click share one lock, so neither handler starts while the other is
-                    // still awaited. Unlock() runs only after the awaited handler returns.
+                    // still awaited. Unlock() runs once the awaited handler returns or throws.
                     if (Lock.Lock()) return;
                 
-                    if (OnButtonClick != null) await OnButtonClick();
-                
-                    Lock.Unlock();
+                    try
+                    {
+                        if (OnButtonClick != null) await OnButtonClick();
+                    }
+                    finally
+                    {
+                        Lock.Unlock();
+                    }
                 }
             });
             
@@ -201,9 +206,14 @@ namespace Pelbedor.Components
                     // a click is still running.
                     if (Lock.Lock()) return;
                 
-                    if (OnButtonLongClick != null) await OnButtonLongClick();
-                
-                    Lock.Unlock();
+                    try
+                    {
+                        if (OnButtonLongClick != null) await OnButtonLongClick();
+                    }
+                    finally
+                    {
+                        Lock.Unlock();
+                    }
                 }
             });
 
@@ -251,9 +261,14 @@ namespace Pelbedor.Components
                 {
                     if (Lock.Lock()) return;
                 
-                    if (OnButtonClick != null) await OnButtonClick();
-                
-                    Lock.Unlock();
+                    try
+                    {
+                        if (OnButtonClick != null) await OnButtonClick();
+                    }
+                    finally
+                    {
+                        Lock.Unlock();
+                    }
                 }
             });
             
@@ -263,9 +278,14 @@ namespace Pelbedor.Components
                 {
                     if (Lock.Lock()) return;
                 
-                    if (OnButtonLongClick != null) await OnButtonLongClick();
-                
-                    Lock.Unlock();
+                    try
+                    {
+                        if (OnButtonLongClick != null) await OnButtonLongClick();
+                    }
+                    finally
+                    {
+                        Lock.Unlock();
+                    }
                 }
             });
 

@@ -113,9 +113,14 @@ namespace Pelbedor.Components
                     // click share the lock, so neither starts while the other is awaited.
                     if (Lock.Lock()) return;
                 
-                    if (OnButtonClick != null) await OnButtonClick();
-                
-                    Lock.Unlock();
+                    try
+                    {
+                        if (OnButtonClick != null) await OnButtonClick();
+                    }
+                    finally
+                    {
+                        Lock.Unlock();
+                    }
                 }
             });
             
@@ -125,9 +130,14 @@ namespace Pelbedor.Components
                 {
                     if (Lock.Lock()) return;
                 
-                    if (OnButtonLongClick != null) await OnButtonLongClick();
-                
-                    Lock.Unlock();
+                    try
+                    {
+                        if (OnButtonLongClick != null) await OnButtonLongClick();
+                    }
+                    finally
+                    {
+                        Lock.Unlock();
+                    }
                 }
             });
 

@@ -1598,7 +1598,7 @@ public partial class AVChartView<T> : AVFrame
                         var valueDouble = convertible.ToDouble(CultureInfo.InvariantCulture);
                         return color(valueDouble);
                     }
-                    catch (InvalidCastException e)
+                    catch (Exception e) when (e is InvalidCastException || e is FormatException)
                     {
                         return Pelbedor.Instance.Theme.ColorScale[0];
                     }

@@ -103,7 +103,7 @@ namespace Pelbedor.Components
 
                     foreach (var point in Points)
                     {
-                        if (ShowXAxisValues)
+                        if (ShowXAxisValues && point.Label != null)
                         {
                             var w = paint.MeasureText(point.Label);
                             textsOffset = Math.Max(textsOffset, w);
@@ -203,7 +203,7 @@ namespace Pelbedor.Components
 
                     canvas.DrawCircle((float)tx, (float)y, density * 5, pointPaint);
 
-                    if(ShowXAxisValues)
+                    if(ShowXAxisValues && point.Label != null)
                     {
                         SKPaint textPaint = new SKPaint
                         {

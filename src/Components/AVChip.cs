@@ -200,8 +200,8 @@ namespace Pelbedor.Components
 					// in every state.
 					SetAppearance(ControlState.Active, new ChipAppearance
 					{
-						BackgroundColor = normalColor.TextColor,
-						TextColor = normalColor.TextColor?.GetTextColor(),
+						BackgroundColor = normalColor.BackgroundColor,
+						TextColor = normalColor.BackgroundColor?.GetTextColor(),
 						TintColor = AVColors.Transparent,
 					});
 

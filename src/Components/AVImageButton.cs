@@ -85,13 +85,19 @@ public class AVImageButton : AVTouchView
 			{
 				if (Lock.Lock())
 					return;
-				if (IsDisabled == false)
+				try
 				{
-					if (OnButtonClick != null)
-						await OnButtonClick();
-					IsRunning = false;
+					if (IsDisabled == false)
+					{
+						if (OnButtonClick != null)
+							await OnButtonClick();
+						IsRunning = false;
+					}
 				}
-				Lock.Unlock();
+				finally
+				{
+					Lock.Unlock();
+				}
 
 			};
 
@@ -99,13 +105,19 @@ public class AVImageButton : AVTouchView
 		{
 			if (Lock.Lock())
 				return;
-			if (IsDisabled == false)
+			try
 			{
-				if (OnButtonLongClick != null)
-					await OnButtonLongClick();
-				IsRunning = false;
+				if (IsDisabled == false)
+				{
+					if (OnButtonLongClick != null)
+						await OnButtonLongClick();
+					IsRunning = false;
+				}
 			}
-			Lock.Unlock();
+			finally
+			{
+				Lock.Unlock();
+			}
 
 		};
 	}

@@ -164,6 +164,7 @@ namespace Pelbedor.Components
             if (source != null)
             {
                 ImageTwo.IsVisible = true;
+                ImageTwo.Alpha = 1;
                 ImageTwo.Source = source;
             }
             else

@@ -274,12 +274,13 @@ namespace Pelbedor.Components
             SetItemSource(list.ToArray());
         }
         /// <summary>
-        /// The label shows the first item, but _SelectedIndex is left as it was. An empty array
+        /// The label shows the first item, and _SelectedIndex goes back to it. An empty array
         /// throws here.
         /// </summary>
         public void SetItemSource(params string[] list)
         {
             ItemsSource = list.ToList();
+            _SelectedIndex = 0;
             ItemLabel.Text = list[0];
         }
         async Task ShowSelector()

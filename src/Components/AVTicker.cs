@@ -334,8 +334,8 @@ namespace Pelbedor.Components
         }
 
         /// <summary>
-        /// Shows the banner and, once it is fully visible, swaps in the event without animation and
-        /// resets the scroll offset.
+        /// Shows the banner and, once it is fully visible, swaps in the event without animation,
+        /// resets the scroll offset and starts the text moving again.
         /// </summary>
         public void ShowBreakingNews (AVTickerEvent e)
         {
@@ -348,6 +348,7 @@ namespace Pelbedor.Components
             {
                 Ticker.TextStack.TranslationX = 0;
                 Present(e, false);
+                StartMovingText(true);
                 AVAnimation.Animate(Ticker, v => Ticker.ImportantTitleStack.Alpha = (float)v, 1, 0, 500);
             });
         }
@@ -509,11 +510,11 @@ namespace Pelbedor.Components
 
         public int GetHashCode (States obj)
         {
-            // The hash is built as hash * 23 + item in item order. For example, with items a and b
-            // it is (17 * 23 + a) * 23 + b. Overflow wraps around in C#'s default unchecked
-            // context.
+            // The hash is built as hash * 23 + item in ascending state order, so the same states
+            // in any order give the same hash. For example, with items a < b it is
+            // (17 * 23 + a) * 23 + b. Overflow wraps around in C#'s default unchecked context.
             int hash = 17;
-            foreach (var item in obj)
+            foreach (var item in obj.OrderBy(x => x))
             {
                 hash = hash * 23 + item.GetHashCode();
             }

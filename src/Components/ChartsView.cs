@@ -190,7 +190,7 @@ namespace Pelbedor.Components
                 if (Path == null) return;
 
                 var scaledSize = (size * density) / 2;
-                var picture = GetPicture(Path, size);
+                var picture = GetPicture(Path, size * density);
                 if (picture != null)
                 {
                     // The picture's top-left corner is placed so the marker is centred on (x, y).
@@ -413,7 +413,7 @@ namespace Pelbedor.Components
                     var val = (result / scale);
                     return val.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture) + "%";
                 }
-                catch (InvalidCastException)
+                catch (Exception e) when (e is InvalidCastException || e is FormatException)
                 {
                     // A value that cannot be read as a number is shown as its own text, and null
                     // is shown as an empty string.

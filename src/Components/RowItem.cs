@@ -10,6 +10,7 @@ public class RowItem : IAVListViewItem
     public int Row { get; set; }
     public AVColor BackgroundColor { get; set; }
     public AVColor SelectedBackgroundColor { get; set; } = AVColors.Transparent;
+    private AVColor? DefaultBackgroundColor { get; set; }
     public string[] Text { get; set; }
     public FontAttributes[] FontAttributes { get; set; }
     public AVColor[] DefaultTextColor { get; set; }
@@ -49,6 +50,7 @@ public class RowItem : IAVListViewItem
         DefaultTextColor = text.ToArray();
         TextColor = text;
         BackgroundColor = background;
+        DefaultBackgroundColor = background;
     }
 
     /// <summary>
@@ -85,9 +87,8 @@ public class RowItem : IAVListViewItem
                 }
                 else
                 {
-                    // Non-star types write at index i, not i*2, in the same array the star entries
-                    // use.
-                    MotivationColor[i] = potential.Color.GetHexString();
+                    // Non-star types use the first of the column's two slots.
+                    MotivationColor[i * 2] = potential.Color.GetHexString();
                 }
             }
             else
@@ -109,8 +110,8 @@ public class RowItem : IAVListViewItem
     public void Select(bool delay, bool select)
     {
         Selected = select;
-        // Unselected rows get a null background, so any background colour set earlier is cleared.
-        BackgroundColor = Selected ? SelectedBackgroundColor : null;
+        // Unselected rows get back the background given in SetColors, or none.
+        BackgroundColor = Selected ? SelectedBackgroundColor : DefaultBackgroundColor;
         if (Selected)
         {
             // Text colours that differ from the theme default are kept. Theme-coloured text is

@@ -348,6 +348,28 @@ public class ButtonTests
         Assert.Equal((2, 1), (runs, longRuns));
     }
 
+    [Theory]
+    [InlineData("text")]
+    [InlineData("icon")]
+    [InlineData("button2")]
+    public async Task A_command_that_fails_leaves_the_button_taking_taps(string kind)
+    {
+        TestPlatform.Start();
+        var runs = 0;
+        Func<Task> fail = async () => { runs++; await Task.Yield(); throw new InvalidOperationException(); };
+        AVTouchView button = kind switch
+        {
+            "text" => new AVButton(ButtonStyle.Primary, "Go", onClick: fail) { OnButtonLongClick = fail },
+            "icon" => new AVButton(AVIcon.Search, onClick: fail) { OnButtonLongClick = fail },
+            _ => new AVButton2(ButtonStyle.Primary, "OK", AVColors.Red, fail) { OnButtonLongClick = fail },
+        };
+
+        await Assert.ThrowsAsync<InvalidOperationException>(Touch(button).Tap);
+        await Assert.ThrowsAsync<InvalidOperationException>(Touch(button).LongTap);
+        await Assert.ThrowsAsync<InvalidOperationException>(Touch(button).Tap);
+        Assert.Equal(3, runs);
+    }
+
     [Fact]
     public async Task Long_click_handler_turns_right_click_on_and_runs_on_long_tap()
     {
@@ -641,6 +663,7 @@ public class ButtonTests
         Assert.Equal(hasTint ? normal.GetTextColor() : AVColors.Transparent, image.TintColor);
         await Touch(chip).Tap();
         Assert.Equal(hasTint ? primary.GetTextColor() : AVColors.Transparent, image.TintColor);
+        Assert.Equal((primary, primary.GetTextColor()), (Bg(chip.StackLayout), chip.Label.TextColor));
 
         chip.SetIcon("other.png", !hasTint);
         Assert.Equal("other.png", image.Source.Value);

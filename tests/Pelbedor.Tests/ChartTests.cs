@@ -152,10 +152,12 @@ public class ChartTests
         Assert.True(Is(picture.GetPixel((int)x + offX, (int)y + offY), AVColors.White));
     }
 
-    [Fact]
-    public void An_image_symbol_draws_the_image_at_its_point()
+    [Theory]
+    [InlineData(1)]
+    [InlineData(2)]
+    public void An_image_symbol_draws_the_image_at_its_point(float density)
     {
-        TestPlatform.Start();
+        TestPlatform.Start(density: density);
         var path = Path.Combine(Path.GetTempPath(), $"chart-symbol-{Guid.NewGuid():N}.png");
         using (var bitmap = new SKBitmap(8, 8))
         {
@@ -173,7 +175,24 @@ public class ChartTests
         var (x, y) = Center(chart.DataPositions[1].Item1);
 
         Assert.Equal(SKColors.Lime, Picture(chart).GetPixel((int)x, (int)y));
+        // The image is SymbolSize wide in density-independent units, centred on the point.
+        Assert.Equal(SKColors.Lime, Picture(chart).GetPixel((int)(x + 4 * density), (int)(y + 4 * density)));
         Assert.DoesNotContain(Picture(chart).Pixels, p => Is(p, Red));
+    }
+
+    [Fact]
+    public void A_value_colour_style_colours_by_value_and_gives_a_text_id_the_first_scale_colour()
+    {
+        TestPlatform.Start();
+        var chart = Chart(ChartConfiguration.Scatter(), [new("a", 0, 2), new("b", 1, 8)], c => c.ForegroundStyle = new((double v) => v > 5 ? Green : Red));
+        var picture = Picture(chart);
+        Assert.True(Is(picture.GetPixel((int)Center(chart.DataPositions[0].Item1).X, (int)Center(chart.DataPositions[0].Item1).Y), Red));
+        Assert.True(Is(picture.GetPixel((int)Center(chart.DataPositions[1].Item1).X, (int)Center(chart.DataPositions[1].Item1).Y), Green));
+
+        chart.ForegroundStyle.Selector = p => p.S;
+        chart.Redraw();
+        var (x, y) = Center(chart.DataPositions[1].Item1);
+        Assert.True(Is(Picture(chart).GetPixel((int)x, (int)y), Pelbedor.Instance.Theme.ColorScale[0]));
     }
 
     [Theory]
@@ -356,6 +375,7 @@ public class ChartTests
     [InlineData(0.01, 0.5, "50%")]
     [InlineData(1.0, 12.345, "12.35%")]
     [InlineData(1.0, null, "")]
+    [InlineData(1.0, "abc", "abc")]
     public void The_percentage_formatter_scales_and_writes_with_a_dot(double scale, object? value, string text)
     {
         var culture = CultureInfo.CurrentCulture;
@@ -541,6 +561,11 @@ public class ChartTests
         Assert.Contains(picture.Pixels, p => Is(p, AVColors.Blue));
         Assert.True(InBox(picture, 135, 170, 30, 30, AVColors.Yellow));
         Assert.True(InBox(picture, 135, 0, 30, 22, AVColors.Orange));
+
+        // A point with no label is drawn without one.
+        chart.Points.Add(new(3, 4) { Color = AVColors.Magenta });
+        Canvas(chart).InvalidateSurface();
+        Assert.Contains(Picture(chart).Pixels, p => Is(p, AVColors.Magenta));
     }
 
     // ---- AVTreeView ----

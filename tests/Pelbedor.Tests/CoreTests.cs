@@ -712,6 +712,8 @@ public class CoreTests
         Assert.True(new States(ControlState.Active) != new States(ControlState.Active, ControlState.Disabled));
         var looks = new Dictionary<States, string> { [new States(ControlState.Disabled, ControlState.Active)] = "dim" };
         Assert.Equal("dim", looks[new States(ControlState.Active, ControlState.Disabled)]);
+        var selectorLooks = new Dictionary<States, string>(new StatesEqualityComparer()) { [new States(ControlState.Disabled, ControlState.Active)] = "dim" };
+        Assert.Equal("dim", selectorLooks[new States(ControlState.Active, ControlState.Disabled)]);
         Assert.Equal("dim", new Dictionary<States, string> { [ControlState.Pressed] = "dim" }[ControlState.Pressed]);
     }
 

@@ -142,7 +142,7 @@ public class DisplayTests
         Assert.Equal((50, 25, imageSize, 40), (Get<int>(back, "WidthRequest"), Get<CornerRadius>(back, "CornerRadius").Size, Get<int>(image, "WidthRequest"), Get<int>(secondary, "WidthRequest")));
         Assert.Equal(padding, Get<Thickness>(holder, "Padding").Left);
         Assert.Equal(style == AVRoundImage.PositionStyle.Full ? 1.2f : 0, Get<float>(image, "Scale"));
-        Assert.Equal(("me.png", "flag.png", true), (Get<AVImage.ImageSource>(image, "Source").Value, Get<AVImage.ImageSource>(secondary, "Source").Value, secondary.IsVisible));
+        Assert.Equal(("me.png", "flag.png", true, 1f), (Get<AVImage.ImageSource>(image, "Source").Value, Get<AVImage.ImageSource>(secondary, "Source").Value, secondary.IsVisible, R(secondary).Alpha));
         Assert.Equal(AVColors.Red, avatar.GetColor());
 
         var taps = 0;
@@ -625,6 +625,11 @@ public class DisplayTests
                 model.Start();
                 await Until(() => ticker.TextStack.TranslationX < (double)stopped);
             }
+
+            // Breaking news shown while the text scrolls starts it again from the left edge.
+            model.ShowBreakingNews(new AVTickerEvent("Transfer done", "FLASH", "f.png", AVColors.Green, true));
+            await Until(() => ticker.TextLabel.Text == "Transfer done  ");
+            await Until(() => ticker.TextStack.TranslationX < 0);
         }
         finally { ticker.Dispose(); }
     }

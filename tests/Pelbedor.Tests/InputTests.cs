@@ -222,6 +222,11 @@ public class InputTests
 
         Assert.Equal([[1, "M"], [2, "L"], [1, "M"]], picks);
         Assert.Equal((1, "M"), (stepper.SelectedIndex, stepper.SelectedItem));
+
+        // A new list starts again at its first item.
+        stepper.SetItemSource("XS", "S");
+        await plus.Tap();
+        Assert.Equal((1, "S"), (stepper.SelectedIndex, stepper.SelectedItem));
     }
 
     [Theory]

@@ -95,7 +95,7 @@ public class ListTests
         Assert.Equal((true, AVColors.Yellow), (row.Selected, row.BackgroundColor));
         Assert.Equal([AVColors.Blue, AVColors.Yellow.GetTextColor()], row.TextColor);
         row.Select(false);
-        Assert.Equal((false, null), (row.Selected, row.BackgroundColor));
+        Assert.Equal((false, AVColors.Black), (row.Selected, row.BackgroundColor));
         Assert.Equal([AVColors.Blue, theme.TextColor], row.TextColor);
 
         row.SetPotential([star, null!], new[] { 10, 10 });
@@ -103,6 +103,10 @@ public class ListTests
         Assert.Equal(["star.png", "potential_left_five.png", null, null], row.PotentialImageSource.ToList<string?>());
         Assert.Equal([true, false], row.PotentialsVisible);
         Assert.Equal([4, 0], row.PotentialValue);
+
+        var grade = new DataListView.PotentialViewModel(AVPotentialType.Text, "A", AVColors.Green, false, 1, 1, "a.png");
+        row.SetPotential([star, grade], new[] { 10, 10 });
+        Assert.Equal([AVColors.Red.GetHexString(), theme.LightTextColor.GetHexString(), AVColors.Green.GetHexString(), null], row.MotivationColor.ToList<string?>());
     }
 
     // Settings
