@@ -162,11 +162,17 @@ namespace Pelbedor
                     return;
                 IsRunningCommand = true;
             }
-            KeyPressed.Add(key);
-            OnKeyPressed?.Invoke();
-            await OnKeyPressedChanged();
-            // This is reset only after the whole command chain has been awaited.
-            IsRunningCommand = false;
+            try
+            {
+                KeyPressed.Add(key);
+                OnKeyPressed?.Invoke();
+                await OnKeyPressedChanged();
+            }
+            finally
+            {
+                // This is reset only after the whole command chain has been awaited or has thrown.
+                IsRunningCommand = false;
+            }
         }
 
         public void RemoveKeyPress(VirtualKey key)
@@ -223,11 +229,17 @@ namespace Pelbedor
                         {
                             break;
                         }
-                        await command.Execute();
-                        // Held keys are cleared after a command runs, so the same combination has
-                        // to be pressed again to trigger it a second time.
-                        ClearKeyPresses();
-                        GlobalLock.Unlock();
+                        try
+                        {
+                            await command.Execute();
+                            // Held keys are cleared after a command runs, so the same combination
+                            // has to be pressed again to trigger it a second time.
+                            ClearKeyPresses();
+                        }
+                        finally
+                        {
+                            GlobalLock.Unlock();
+                        }
                         break;
                     }
                 }
@@ -354,7 +366,8 @@ namespace Pelbedor
 
             // For percents {0, 0.5, 1} and percent 0.75, the segment is 1–2 and extentPercent is
             // 0.5. Going from Red 255 to Red 0 then gives 127.5, which rounds to 128.
-            float extentPercent = (percent - extent) / (range - extent);
+            // A percent outside the stops takes the nearer end colour.
+            float extentPercent = Math.Clamp((percent - extent) / (range - extent), 0f, 1f);
             float inverseRelPercent = 1.0f - extentPercent;
 
             // Convert.ToInt32 rounds halves to even. Alpha is always 255, whatever the input

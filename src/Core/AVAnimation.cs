@@ -34,10 +34,9 @@ public static class AVAnimation
         Func<double, double> ease = (x) => easing.Ease(x);
 
         int iteration = 0;
-        // Integer division: 250 / 16 gives 15 steps. A duration shorter than refreshRate gives 0
-        // steps, so the first tick completes without calling animation. A refreshRate of 0 throws
-        // DivideByZeroException.
-        uint maxIteration = duration / refreshRate;
+        // Integer division: 250 / 16 gives 15 steps. A duration shorter than refreshRate gives one
+        // step, straight to the end value. A refreshRate of 0 throws DivideByZeroException.
+        uint maxIteration = Math.Max(1, duration / refreshRate);
 
         Func<double, double> Interpolate(double start, double end = 1.0, double reverseVal = 0.0, bool reverse = false)
         {

@@ -667,12 +667,10 @@ namespace Pelbedor.Core
                     case BorderColor.DisabledSubtle:
                         return GrayDark800;
 
-                    // In dark mode the error borders map to gray steps and not to the Error scale
-                    // used in light mode.
                     case BorderColor.Error:
-                        return GrayDark400;
+                        return Error400;
                     case BorderColor.ErrorSubtle:
-                        return GrayDark500;
+                        return Error500;
 
                     default:
                         return Gray500;
@@ -789,14 +787,12 @@ namespace Pelbedor.Core
                     case TextColor.PlaceholderSubtle:
                         return Gray300;
 
-                    // In light mode the error, warning and success text colours all resolve to
-                    // Gray600. Only the dark theme uses the status scales here.
                     case TextColor.Error:
-                        return Gray600;
+                        return Error600;
                     case TextColor.Warning:
-                        return Gray600;
+                        return Warning600;
                     case TextColor.Success:
-                        return Gray600;
+                        return Success600;
 
                     default:
                         return Gray500;

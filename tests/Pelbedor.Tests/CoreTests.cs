@@ -188,6 +188,42 @@ public class CoreTests
         Assert.Equal((4, 1), (pressed, released));
     }
 
+    /// <summary>
+    /// Runs work inline and keeps what it throws, as a UI thread hands an async void failure on.
+    /// </summary>
+    private sealed class FailureCatcher : SynchronizationContext
+    {
+        public List<Exception> Failures { get; } = [];
+
+        public override void Post(SendOrPostCallback work, object? state)
+        {
+            try { work(state); }
+            catch (Exception e) { Failures.Add(e); }
+        }
+    }
+
+    [Fact]
+    public void A_command_that_fails_leaves_the_keyboard_working()
+    {
+        TestPlatform.Start();
+        var log = new List<string>();
+        Library.AddCommand(new Shortcut("M", log, VirtualKey.M) { Body = () => Task.FromException(new InvalidOperationException()) });
+        Library.AddCommand(new Shortcut("Esc", log, VirtualKey.Escape));
+        var previous = SynchronizationContext.Current;
+        var catcher = new FailureCatcher();
+        SynchronizationContext.SetSynchronizationContext(catcher);
+        try
+        {
+            Library.AddKeyPress(VirtualKey.M);
+            Library.RemoveKeyPress(VirtualKey.M);
+            Library.AddKeyPress(VirtualKey.Escape);
+        }
+        finally { SynchronizationContext.SetSynchronizationContext(previous); }
+
+        Assert.IsType<InvalidOperationException>(Assert.Single(catcher.Failures));
+        Assert.Equal(["M", "Esc"], log);
+    }
+
     [Fact]
     public async Task Presses_while_a_command_runs_are_dropped()
     {
@@ -303,6 +339,8 @@ public class CoreTests
     [InlineData(false, "Border", "Gray300")]
     [InlineData(true, "Text", "GrayDark50")]
     [InlineData(false, "Text", "Gray900")]
+    [InlineData(true, "ErrorBorder", "Error400")]
+    [InlineData(false, "ErrorText", "Error600")]
     [InlineData(true, "Utility", "Error950")]
     [InlineData(false, "Utility", "Error50")]
     [InlineData(true, "Unknown", "Gray500")]
@@ -318,6 +356,8 @@ public class CoreTests
             "Foreground" => AVColors.Foreground(ForegroundColor.Primary),
             "Border" => AVColors.Border(BorderColor.Primary),
             "Text" => AVColors.Text(TextColor.Primary),
+            "ErrorBorder" => AVColors.Border(BorderColor.Error),
+            "ErrorText" => AVColors.Text(TextColor.Error),
             "Utility" => AVColors.Utility(UtilityColor.Error, ShadeColor.Shade50),
             _ => AVColors.Background((BackgroundColor)999)
         };
@@ -550,6 +590,10 @@ public class CoreTests
         view.TranslateTo(30, -20, 64, Easing.Linear);
 
         await Until(() => view.TranslationX == 30 && view.TranslationY == -20);
+
+        // A move shorter than one step still ends at the target.
+        view.TranslateTo(0, 0, 0, Easing.Linear);
+        await Until(() => view.TranslationX == 0 && view.TranslationY == 0);
     }
 
     [Fact]
