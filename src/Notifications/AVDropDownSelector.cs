@@ -215,15 +215,20 @@ public class AVDropDownSelector : AVPopup , IAVDropDownSelector
         // Rows tapped while the lock is held are ignored, so one selection is reported per open
         // popup.
         if (Lock.Lock()) return;
-        SelectedIndex = index;
-        // The popup is dismissed before the callback runs, so the handler sees the final
-        // SelectedIndex with the popup already gone.
-        await Dismiss();
+        try
+        {
+            SelectedIndex = index;
+            // The popup is dismissed before the callback runs, so the handler sees the final
+            // SelectedIndex with the popup already gone.
+            await Dismiss();
 
-        if (OnItemSelected != null) await OnItemSelected(SelectedIndex);
-        // The lock is released only after the callback completes. If the callback throws, this
-        // line is never reached.
-        Lock.Unlock();
+            if (OnItemSelected != null) await OnItemSelected(SelectedIndex);
+        }
+        finally
+        {
+            // The lock is released once the callback completes or throws.
+            Lock.Unlock();
+        }
     }
 
     public void ScrollToIndex(int selectedIndex, RowVisibility visibility, bool animated)

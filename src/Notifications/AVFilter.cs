@@ -45,8 +45,8 @@ namespace Pelbedor.Notifications
         {
             Type = FilterType.DropDown;
             Values = values;
-            // IndexOf gives -1 when selectedValue is not in the list. A chip row skips -1, but
-            // AVFilter.AddItem would index the value list with it.
+            // IndexOf gives -1 when selectedValue is not in the list. A chip row skips -1, and the
+            // dropdown then shows its first entry.
             SelectedValue = [values.IndexOf(selectedValue)];
             OnValueChanged = onValueChanged;
         }
@@ -244,7 +244,7 @@ namespace Pelbedor.Notifications
                 return;
             }
 
-            selectedValue = viewModel.Values[selectedValueItem];
+            selectedValue = selectedValueItem >= 0 ? viewModel.Values[selectedValueItem] : null;
 
             if (values == null)
                 return;
@@ -455,19 +455,18 @@ namespace Pelbedor.Notifications
                         group = grouping.FirstOrDefault(x => x.Contains(index));
                     }
 
-                    // Every chip outside the clicked chip's group is switched off first, so chips
-                    // in different groups never stay active together. With no grouping each row is
-                    // single-choice: clicking a chip clears all the others.
+                    // Every other chip outside the clicked chip's group is switched off first, so
+                    // chips in different groups never stay active together. With no grouping each
+                    // row is single-choice: clicking a chip clears all the others.
                     for (int i = 0; i < badges.Count; i++)
                     {
                         // If not in the same group
-                        if (group == null || !group.Contains(i))
+                        if (i != index && (group == null || !group.Contains(i)))
                             badges[i].SetActive(false);
                     }
 
-                    // The toggle reads the state after the clearing loop, so only an active chip
-                    // in the same group survives. Clicking an active chip turns it off and can
-                    // leave the row with nothing selected.
+                    // The clearing loop leaves the clicked chip as it was, so clicking an active
+                    // chip turns it off and can leave the row with nothing selected.
                     badges[index].SetActive(!badges[index].IsActive());
 
                     if (onValueChanged != null)
@@ -541,7 +540,7 @@ namespace Pelbedor.Notifications
                     for (int i = 0; i < badges.Count; i++)
                     {
                         // If not in the same group
-                        if (group == null || !group.Contains(i))
+                        if (i != index && (group == null || !group.Contains(i)))
                             badges[i].SetActive(false);
                     }
 

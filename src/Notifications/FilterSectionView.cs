@@ -122,11 +122,11 @@ namespace Pelbedor.Notifications
                 if(ViewModel.Grouping != null)
 				    selectedGroup = ViewModel.Grouping.FirstOrDefault(x => x.Contains(index));
 
-				// With no matching group, selectedGroup stays null and every chip is cleared,
+				// With no matching group, selectedGroup stays null and every other chip is cleared,
 				// giving single selection.
 				for (int i = 0; i < badges.Count; i++)
 				{
-					if (!(selectedGroup != null && selectedGroup.Contains(i)))
+					if (i != index && !(selectedGroup != null && selectedGroup.Contains(i)))
 						badges[i].SetActive(false);
 				}
 

@@ -406,7 +406,7 @@ public class NotificationTests
 
     [Theory]
     [InlineData(new[] { 0 }, false, 1, new[] { 1 })]
-    [InlineData(new[] { 0 }, false, 0, new[] { 0 })]
+    [InlineData(new[] { 0 }, false, 0, new int[0])]
     [InlineData(new[] { 0 }, true, 0, new int[0])]
     [InlineData(new[] { 0, 2 }, true, 1, new[] { 0, 1 })]
     [InlineData(new[] { 0 }, true, 2, new[] { 2 })]
@@ -461,11 +461,13 @@ public class NotificationTests
         var chips = new FilterSectionViewModel("Position", ContentSize.Small) { OnClear = () => { cleared.Add("chips"); return Task.CompletedTask; } };
         chips.AddChipRow(["A", "B"], 0);
         var teams = new FilterSectionViewModel("Team", ContentSize.Small) { OnClear = () => { cleared.Add("team"); return Task.CompletedTask; } };
-        teams.AddDropDown(["X", "Y"], "Y");
+        teams.AddDropDown(["X", "Y"], "W");
         var filter = new AVFilter { OnClear = () => { cleared.Add("filter"); return Task.CompletedTask; } };
         filter.AddItem(chips);
         filter.AddDropDown(teams);
         await Show(filter);
+        // A selected value not in the list shows the first one.
+        Assert.Equal("X", filter.GetDropDown("Team").SelectedItem);
 
         await Tap(Button(filter, Pelbedor.Instance.DefaultClearText));
 
@@ -498,6 +500,12 @@ public class NotificationTests
         Assert.Equal([new List<int> { 0, 1 }, 2, "bo"], seen);
         Assert.Equal([0, 1], chips.SelectedValue);
         Assert.Equal([2], team.SelectedValue);
+
+        // A chip in no group is single-choice, and a second press turns it off.
+        seen.Clear();
+        await Tap(All<AVChip>(views[0]).ElementAt(2));
+        await Tap(All<AVChip>(views[0]).ElementAt(2));
+        Assert.Equal([new List<int> { 2 }, new List<int>()], seen);
     }
 
     [Theory]
