@@ -66,6 +66,7 @@ public class AVBottomNavigation : AVVerticalStack, IAVBottomNavigation
             Tabs.Add(tab);
             Stack.Add(tab);
         }
+        Count = Tabs.Count;
 
         // The first tab is highlighted after every call. At least one tab must exist by then, or
         // indexing Tabs[0] throws.

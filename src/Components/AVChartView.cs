@@ -402,7 +402,7 @@ public partial class AVChartView<T> : AVFrame
         var center    = new SKPoint(info.Width / 2, info.Height / 2);
 
         // Dibujar líneas de la cuadrícula
-        var gridLinePaint = new SKPaint
+        using var gridLinePaint = new SKPaint
         {
             Style     = SKPaintStyle.Stroke,
             Color     = Pelbedor.Instance.Theme.SeparatorColor.ToSKColor(),
@@ -410,7 +410,7 @@ public partial class AVChartView<T> : AVFrame
             IsAntialias = true
         };
 
-        var _textPaintCategoryLabel = new SKPaint
+        using var _textPaintCategoryLabel = new SKPaint
         {
             TextSize = (Density * FontSize) + 2,
             Color    = Pelbedor.Instance.Theme.LightTextColor.ToSKColor(),
@@ -423,7 +423,7 @@ public partial class AVChartView<T> : AVFrame
         for (int circle = 1; circle <= 5; circle++)
         {
             var r    = radius * circle / 5;
-            var path = new SKPath();
+            using var path = new SKPath();
             for (int i = 0; i < axesCount; i++)
             {
                 // Axis i points at 2π·i/n radians, starting at the positive X direction and
@@ -450,7 +450,7 @@ public partial class AVChartView<T> : AVFrame
         foreach (var categoryGroup in groups)
         {
             SKPaint? pathPaint = null;
-            SKPath?  path      = new SKPath();
+            using SKPath?  path      = new SKPath();
 
             foreach (var item in categoryGroup.OrderBy(x => XSelector(x)))
             {
@@ -495,6 +495,7 @@ public partial class AVChartView<T> : AVFrame
             }
             path.Close();
             canvas.DrawPath(path, pathPaint);
+            pathPaint?.Dispose();
         }
 
         float paddingBetweenAxes = 16;
@@ -874,6 +875,7 @@ public partial class AVChartView<T> : AVFrame
                 // Dibujar el símbolo seleccionado (circulo, triangulo, etc.)
                 symbol.Draw(canvas, x, y, SymbolSize, paint, symbolBackground);
             }
+            symbolBackground?.Dispose();
         }
     }
 
@@ -909,7 +911,7 @@ public partial class AVChartView<T> : AVFrame
                 continue;
             }
             
-            var paint = new SKPaint
+            using var paint = new SKPaint
             {
                 Style       = SKPaintStyle.Stroke,
                 StrokeWidth = Density * Configuration.Stroke,
@@ -1251,7 +1253,7 @@ public partial class AVChartView<T> : AVFrame
 
         if (!string.IsNullOrEmpty(ChartYAxisLabel))
         {
-            var textPaints = new SKPaint
+            using var textPaints = new SKPaint
             {
                 Color       = Pelbedor.Instance.Theme.LightTextColor.ToSKColor(),
                 TextSize    = Density * FontSize,
@@ -1398,7 +1400,7 @@ public partial class AVChartView<T> : AVFrame
 
         if (!string.IsNullOrEmpty(ChartXAxisLabel))
         {
-            var textPaints = new SKPaint
+            using var textPaints = new SKPaint
             {
                 Color       = Pelbedor.Instance.Theme.LightTextColor.ToSKColor(),
                 TextSize    = Density * FontSize,
@@ -1501,6 +1503,7 @@ public partial class AVChartView<T> : AVFrame
         SizeAllocated -= OnSizeAllocated;
         Canvas.OnHovered = null;
         Canvas.OnTouched = null;
+        _cachedBitmap?.Dispose();
         base.Dispose();
     }
 

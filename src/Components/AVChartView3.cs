@@ -95,7 +95,7 @@ namespace Pelbedor.Components
 
                 if(ShowXAxisValues || ShowYAxisValues)
                 {
-                    SKPaint paint = new SKPaint
+                    using SKPaint paint = new SKPaint
                     {
                         TextSize = density * 16,
                         IsAntialias = true
@@ -152,7 +152,7 @@ namespace Pelbedor.Components
 							prevX -= textsOffset / 2;
 						}
 
-                        SKPaint paint = new SKPaint
+                        using SKPaint paint = new SKPaint
                         {
                             Shader = SKShader.CreateLinearGradient(
                                             new SKPoint((float)prevX, (float)prevY),
@@ -188,7 +188,7 @@ namespace Pelbedor.Components
                         x -= textsOffset/2;
                     }
 
-                    SKPaint pointPaint = new SKPaint
+                    using SKPaint pointPaint = new SKPaint
                     {
                         Color = point.Color.ToSKColor(),
                         StrokeWidth = density * 2,
@@ -205,7 +205,7 @@ namespace Pelbedor.Components
 
                     if(ShowXAxisValues && point.Label != null)
                     {
-                        SKPaint textPaint = new SKPaint
+                        using SKPaint textPaint = new SKPaint
                         {
                             Color = Points[i].ColorX.ToSKColor(),
                             TextSize = density * 16,
@@ -218,7 +218,7 @@ namespace Pelbedor.Components
 
 					if (ShowYAxisValues)
 					{
-						SKPaint textPaint = new SKPaint
+						using SKPaint textPaint = new SKPaint
 						{
 							Color = Points[i].ValueLabelColor.ToSKColor(),
 							TextSize = density * 16,

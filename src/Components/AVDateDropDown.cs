@@ -192,8 +192,8 @@ namespace Pelbedor.Components
 
         public void SetError(bool error)
         {
-            // Clearing the error uses TextColor, not the LightTextColor the title started with.
-            TitleLabel.TextColor = error ? Instance.Theme.ErrorColor : Instance.Theme.TextColor;
+            // Clearing the error gives back the LightTextColor the title started with.
+            TitleLabel.TextColor = error ? Instance.Theme.ErrorColor : Instance.Theme.LightTextColor;
         }
     }
 }

@@ -288,7 +288,7 @@ namespace Pelbedor.Components
             if(rightSide != null)
             {
                 //specific cases
-                RightSideViewModel = rightSide.Select(x => new TextRightSideViewModel(rightSide.IndexOf(x), x)).ToList().ConvertAll(x => (IAVListViewItem)x);
+                RightSideViewModel = rightSide.Select((x, i) => new TextRightSideViewModel(i, x)).ToList().ConvertAll(x => (IAVListViewItem)x);
                 RightSideCell = () => { return new TextRightSideViewCell(); };
             }
 
@@ -334,8 +334,8 @@ namespace Pelbedor.Components
         }
         public void SetError(bool error)
         {
-            // Clearing the error sets TextColor, not the LightTextColor used at construction.
-            TitleLabel.TextColor = error ? Pelbedor.Instance.Theme.ErrorColor : Pelbedor.Instance.Theme.TextColor;
+            // Clearing the error gives back the LightTextColor used at construction.
+            TitleLabel.TextColor = error ? Pelbedor.Instance.Theme.ErrorColor : Pelbedor.Instance.Theme.LightTextColor;
         }
     }
 }

@@ -182,7 +182,7 @@ namespace Pelbedor.Components
         }
         public void SetError(bool error)
         {
-            TitleLabel.TextColor = error ? Pelbedor.Instance.Theme.ErrorColor : Pelbedor.Instance.Theme.TextColor;
+            TitleLabel.TextColor = error ? Pelbedor.Instance.Theme.ErrorColor : Pelbedor.Instance.Theme.LightTextColor;
         }
 
         public void SetText(string text)

@@ -130,11 +130,10 @@ public class AVSettings : AVVerticalStack
             if(i is IAVSettings settingsItem)
             {
                 SettingsItems.Remove(settingsItem);
-                // Separators are not refreshed here, so the new first row may keep a top
-                // separator.
                 Layout.Remove(settingsItem);
             }
         }
+        RefreshSeparators();
         RefreshCorners();
     }
     

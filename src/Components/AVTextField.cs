@@ -88,7 +88,7 @@ namespace Pelbedor.Components
         }
         public void SetError(bool error)
         {
-            TitleLabel.TextColor = error ? Pelbedor.Instance.Theme.ErrorColor : Pelbedor.Instance.Theme.TextColor;
+            TitleLabel.TextColor = error ? Pelbedor.Instance.Theme.ErrorColor : Pelbedor.Instance.Theme.LightTextColor;
             // Same rule as AVTextBox: the title is restored only when an original title was
             // recorded.
             if (!error && OriginalText != "")

@@ -356,7 +356,7 @@ public class AVTreeView : AVFrame
         var delta = 5;
 
         // Configuração do desenho do círculo e X
-        var paint = new SKPaint
+        using var paint = new SKPaint
         {
             Color = Pelbedor.Instance.Theme.LightTextColor.ToSKColor(),
             IsAntialias = true,
@@ -381,7 +381,7 @@ public class AVTreeView : AVFrame
     private void DrawTextWithBackground(SKCanvas canvas, IBranch branch, string text, float x, float y, AVColor backgroundColor, bool isBold)
     {
         // Configuração do texto
-        var textPaint = new SKPaint
+        using var textPaint = new SKPaint
         {
             Color = Pelbedor.Instance.Theme.TextColor.ToSKColor(),
             IsAntialias = true,
@@ -456,7 +456,7 @@ public class AVTreeView : AVFrame
 
     private void DrawTree(SKCanvas canvas, IBranch branch, float additionOffset = 50f)
     {
-        var paint = new SKPaint
+        using var paint = new SKPaint
         {
             Color = Pelbedor.Instance.Theme.LightTextColor.ToSKColor(),
             IsAntialias = true,
@@ -542,7 +542,7 @@ public class AVTreeView : AVFrame
                         ? branch.X - additionOffset
                         : branch.X + additionOffset;
 
-                    var addPaint = new SKPaint
+                    using var addPaint = new SKPaint
                     {
                         Color = SKColors.White,
                         IsAntialias = true,
@@ -598,7 +598,7 @@ public class AVTreeView : AVFrame
 
     public void RenderTree(SKCanvas canvas, RootBranch root)
     {
-        var paint = new SKPaint
+        using var paint = new SKPaint
         {
             Color = SKColors.White,
             IsAntialias = true,

@@ -71,7 +71,7 @@ namespace Pelbedor.Components
             else if (Type == ChartSymbolType.Triangle)
             {
                 var radios = (size * density) / 2;
-                var path = new SKPath();
+                using var path = new SKPath();
                 SKPoint top = new SKPoint(x, y - radios);
                 SKPoint topLeft = new SKPoint(x - radios, y + radios);
                 SKPoint topRight = new SKPoint(x + radios, y + radios);
@@ -93,7 +93,7 @@ namespace Pelbedor.Components
                     // radius of 5 and a shift of 2.5 px.
                     var sizeRest = radios * 0.5f;
 
-                    path = new SKPath();
+                    path.Reset();
                     top = new SKPoint(x, y - radios + sizeRest);
                     topLeft = new SKPoint(x - radios, y + radios + sizeRest);
                     topRight = new SKPoint(x + radios, y + radios + sizeRest);
@@ -115,7 +115,7 @@ namespace Pelbedor.Components
                 SKPoint bottom = new SKPoint(x, y + radios);
                 SKPoint right = new SKPoint(x + radios, y);
 
-                var path = new SKPath();
+                using var path = new SKPath();
                 path.MoveTo(top);
                 path.LineTo(left);
                 path.LineTo(bottom);
@@ -131,7 +131,7 @@ namespace Pelbedor.Components
                     bottom = new SKPoint(x, y + radios);
                     right = new SKPoint(x + radios, y);
 
-                    path = new SKPath();
+                    path.Reset();
                     path.MoveTo(top);
                     path.LineTo(left);
                     path.LineTo(bottom);
@@ -148,7 +148,7 @@ namespace Pelbedor.Components
                 paint.StrokeWidth = size * 0.3f;
                 var len = (size * density) / 2;
 
-                var path = new SKPath();
+                using var path = new SKPath();
                 path.MoveTo(x - len, y);
                 path.LineTo(x + len, y);
 
@@ -166,7 +166,7 @@ namespace Pelbedor.Components
                     innerPaint.StrokeWidth = size * 0.15f;
                     len = (size * density) / 2;
 
-                    path = new SKPath();
+                    path.Reset();
                     path.MoveTo(x - len, y);
                     path.LineTo(x + len, y);
 
@@ -190,7 +190,7 @@ namespace Pelbedor.Components
                 if (Path == null) return;
 
                 var scaledSize = (size * density) / 2;
-                var picture = GetPicture(Path, size * density);
+                using var picture = GetPicture(Path, size * density);
                 if (picture != null)
                 {
                     // The picture's top-left corner is placed so the marker is centred on (x, y).

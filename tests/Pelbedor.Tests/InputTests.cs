@@ -100,13 +100,14 @@ public class InputTests
         Action<string> setErrorText = isBox ? ((AVTextBox)input).SetErrorText : ((AVTextField)input).SetErrorText;
         Action<bool> setError = isBox ? ((AVTextBox)input).SetError : ((AVTextField)input).SetError;
         var title = Labels(input)[0];
+        var colour = title.TextColor;
 
         setErrorText("Required");
         setError(true);
         Assert.Equal(("Required", Lib.Theme.ErrorColor), (title.Text, title.TextColor));
 
         setError(false);
-        Assert.Equal(("Name", Lib.Theme.TextColor), (title.Text, title.TextColor));
+        Assert.Equal(("Name", colour), (title.Text, title.TextColor));
     }
 
     [Theory]
